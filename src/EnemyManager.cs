@@ -1,0 +1,5 @@
+using UnityEngine;
+using AnimationOrTween;
+
+using FullInspector;
+using FullSerializer;

@@ -1,0 +1,9 @@
+/// <summary>
+/// An unassigned GamePlatform defaults to IOS, the value 0.
+/// </summary>
+public enum GamePlatform
+{
+	IOS,
+	ANDROID,
+	EDITOR
+}

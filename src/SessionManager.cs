@@ -1,0 +1,6 @@
+using UnityEngine;
+
+using FullInspector;
+using FullSerializer;
+
+using Leaderboard;
