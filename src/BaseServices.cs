@@ -174,14 +174,6 @@ public abstract class BaseService : MonoBehaviour
 #region Game enumeration
 
 /// <summary>
-/// The game are Unity basically because of cross platform project name writing
-/// </summary>
-public enum Game
-{
-    PLANETPREMIER,
-    UNITY
-};
-/// <summary>
 /// Game modes
 /// </summary>
 public enum GameMode

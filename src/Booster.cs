@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Warfare;
+using static Warfare;
 
 /// <summary>
 /// Singleton that runs the timed pickups (magnet, weapon potency, score multiplier), instant hull

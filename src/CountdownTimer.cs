@@ -3,7 +3,7 @@ using System;
 
 public class CountdownTimer
 {
-    public CountdownTimer(string id, float duration, CountdownScope scope, bool obsolete, Action<string> callback, Action<string, float> percentCallback)
+    public CountdownTimer(string id, float duration, CountdownScope scope, bool obsolete, Action<string> callback, Action<string, float> percentCallback = null)
     {
         this.id = id;
         this.duration = duration;

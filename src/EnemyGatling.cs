@@ -1,5 +1,5 @@
 using UnityEngine;
-using Warfare;
+using static Warfare;
 
 /// <summary>
 /// This weapon is basically identical to the enemy turret code but with changes, so it 

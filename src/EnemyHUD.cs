@@ -1,5 +1,5 @@
 using UnityEngine;
-using Warfare;
+using static Warfare;
 
 /// <summary>
 /// Shows the health and shield bars and type icon of whichever enemy or boss is currently targeted;

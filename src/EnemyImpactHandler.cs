@@ -148,7 +148,7 @@ public class EnemyImpactHandler : MonoBehaviour
             {
                 case Warfare.CauseOfDeath.Continuous_Damage:
 
-                    if (weapon == Warfare.WeaponType.Gatling)
+                    if (weapon == Warfare.WeaponType.Gatling_Normal)
                     {
                         ApplyImpact(new Vector3(
                             0,

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Warfare;
+using static Warfare;
 
 
 /// <summary>

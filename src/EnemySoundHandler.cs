@@ -47,12 +47,8 @@ public class EnemySoundHandler : MonoBehaviour {
 					switch(cod){
 						case Warfare.CauseOfDeath.Continuous_Damage:
 							switch(weapon){
-								case Warfare.WeaponType.Gatling_Gun:
+								case Warfare.WeaponType.Gatling_Normal:
 									// Do nothing. Gatling gun hit reaction is looping. 
-									break;
-								case Warfare.WeaponType.RocketPack_Standard:
-								case Warfare.WeaponType.SpreadLauncher_Standard:
-								case Warfare.WeaponType.SpreadLauncher_Triple:
 									break;
 								default:
 									break;

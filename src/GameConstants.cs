@@ -2,7 +2,7 @@
 /// This class is for holding game wide constants. 
 /// </summary>
 using System.Collections.Generic;
-using Warfare;
+using static Warfare;
 
 public abstract class GameConstants
 {

@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using LanveRenLevelUtility;
+using static LanveRenLevelUtility;
 using System.Collections.Generic;
-using Warfare;
+using static Warfare;
 
 /// <summary>
 /// Turret that deals continuous damage through a repeating raycast timer and tracks overheat with a

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using LanveRenLevelUtility;
+using static LanveRenLevelUtility;
 
 public class GatlingRotator : MonoBehaviour
 {

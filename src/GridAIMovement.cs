@@ -264,7 +264,7 @@ public class GridAIMovement {
         List<Vector3> path = new List<Vector3>();
 
         VectorInt3 target;
-        if (destType == Movement.DestinationType.FixedPosition) {
+        if (destType == Movement.DestinationType.Absolute) {
             target = destCell;
         } else {
             target = currentCell + destDiff;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Warfare;
+using static Warfare;
 
 [RequireComponent(typeof(Animator))]
 public class GunnerLocomotion : MonoBehaviour
@@ -74,7 +74,7 @@ public class GunnerLocomotion : MonoBehaviour
 	/// and it stays set until UpdatePounderRecovery clears it after pounderHitRecoveryTime seconds.
 	/// </summary>
 	void OnPlayerShieldHit(Vector3 position, WeaponType weapon) {
-		if (weapon == WeaponType.Gatling) {
+		if (weapon == WeaponType.Gatling_Normal) {
 			if (evasionTarget > -1.0f) {
 				evasionTarget -= evasionTargetIncrementPerShot;
 			} else {

@@ -306,7 +306,7 @@ public class MissionsResultScreen : MonoBehaviour {
 		
 		// Missions still to be animated start empty with the active status; only missions
 		// completed in earlier runs start full with the complete status.
-		if (mission.Status == Mission.MissionStatus.Active || mission.Status == Mission.MissionStatus.Inactive) {
+		if (mission.Status == Mission.MissionStatus.Active || mission.Status == Mission.MissionStatus.StandBy) {
 			completeStatus.SetActive(false);
 			activeStatus.SetActive(true);
 			progressBar.value = 0;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using LanverenLevelUtility;
+using static LanveRenLevelUtility;
 
 /// <summary>
 /// Shows the sector name, distance and queued log lines in a label. Each line is dropped after
@@ -19,9 +19,9 @@ public class OnScreenDebug : MonoBehaviour {
 	private float elapsedDistance;
 	
 	void OnEnable() {
-		LanverenLevelUtility.Debug.OnLog += OnLog;
-		LanverenLevelUtility.Debug.OnLogSector +=OnLogSectorName;
-		LanverenLevelUtility.Debug.OnLogDistance += OnPlayerDistanceUpdate;
+		LanveRenLevelUtility.Debug.OnLog += OnLog;
+		LanveRenLevelUtility.Debug.OnLogSector +=OnLogSectorName;
+		LanveRenLevelUtility.Debug.OnLogDistance += OnPlayerDistanceUpdate;
 		
 		GamePlayEventManager.OnPlayerEntersLastSectorOfMilestone += OnPlayerEntersLastSectorOfMilestone;
 		GamePlayEventManager.OnPlayerEntersMilestone += OnPlayerEntersMilestone;
@@ -114,9 +114,9 @@ public class OnScreenDebug : MonoBehaviour {
 	}
 	
 	void OnDisable() {
-		LanverenLevelUtility.Debug.OnLog -= OnLog;
-		LanverenLevelUtility.Debug.OnLogSector -= OnLogSectorName;
-		LanverenLevelUtility.Debug.OnLogDistance -= OnPlayerDistanceUpdate;
+		LanveRenLevelUtility.Debug.OnLog -= OnLog;
+		LanveRenLevelUtility.Debug.OnLogSector -= OnLogSectorName;
+		LanveRenLevelUtility.Debug.OnLogDistance -= OnPlayerDistanceUpdate;
 		
 		GamePlayEventManager.OnPlayerEntersLastSectorOfMilestone -= OnPlayerEntersLastSectorOfMilestone;
 		GamePlayEventManager.OnPlayerEntersMilestone -= OnPlayerEntersMilestone;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LanveRenLevelUtility;
-using Warfare;
+using static LanveRenLevelUtility;
+using static Warfare;
 
 public class PlayerEMPBomb : MonoBehaviour
 {

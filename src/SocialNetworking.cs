@@ -206,7 +206,7 @@ public class SocialNetworking : BaseService {
 			if (response is FacebookInfoResponse) {
 				FacebookInfoResponse r = response as FacebookInfoResponse;				
 				BaseStatus result = (BaseStatus) Enum.ToObject(typeof(BaseStatus), r.Result.Code);
-				if (result == BaseStatus.Success) {
+				if (result == BaseStatus.SUCCESS) {
 					TriggerFbLoginResult(true);	
 				} else {
 					TriggerFbLoginResult(false);	
@@ -214,7 +214,7 @@ public class SocialNetworking : BaseService {
 			} else if (response is FacebookScoreResponse) {
 				FacebookScoreResponse r = response as FacebookScoreResponse;				
 				BaseStatus result = (BaseStatus) Enum.ToObject(typeof(BaseStatus), r.Result.Code);
-				if (result == BaseStatus.Success) {
+				if (result == BaseStatus.SUCCESS) {
 					// Save the leaderboard that we already had before updating it. We will use it to find the previous
 					// positions of the entries and find out the differences
 					if (leaderboard != null) {

@@ -24,7 +24,7 @@ public class UIUtility : MonoBehaviour
 		return Physics.Raycast(ray, /*tolerance*/ 20.0f, layerMask);
     }
 
-    public static LayerMask ComputeLayerMask(string[] layers)
+    public static LayerMask ComputeLayerMask(params string[] layers)
     {
         int layerMask = 0;
 
@@ -43,7 +43,7 @@ public class UIUtility : MonoBehaviour
     /// <param name="key">The localization key.</param>
     /// <param name="letterCase">The desired letter case.</param>
     /// <param name="arguments">Arguments applied to string.format.</param>
-    public static string NguiLocalize(string key, LetterCase letterCase, String[] arguments = null)
+    public static string NguiLocalize(string key, LetterCase letterCase = LetterCase.None, String[] arguments = null)
     {
         if (!FormatUtility.IsNullOrEmptyString(key))
         {

@@ -147,7 +147,7 @@ public class WarlordMission : Mission
 		switch (info.WeaponType)
 		{
 		case Weapon.Gatling:
-			if (weapon != Warfare.WeaponType.Gatling_Standard)
+			if (weapon != Warfare.WeaponType.Gatling_Normal)
 			{
 				break;
 			}
@@ -267,7 +267,7 @@ public class WarlordMission : Mission
 			switch (info.WeaponType)
 			{
 			case Weapon.Gatling:
-				if (weapon != Warfare.WeaponType.Gatling_Standard)
+				if (weapon != Warfare.WeaponType.Gatling_Normal)
 				{
 					break;
 				}

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Timers;
-using Warfare;
+using static Warfare;
 
 //Formulas are defined here for the Weapons.
 public class WeaponFormulas

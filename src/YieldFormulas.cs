@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Warfare;
+using static Warfare;
 
 /// <summary>
 /// Computes the two currency drops, r1 and r3, for enemies and bosses. Float results are cast to
