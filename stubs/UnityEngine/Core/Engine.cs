@@ -569,6 +569,7 @@ namespace UnityEngine
             persistentPathOverride = persistentDataPath;
             PlayerPrefs.Forget();
             ComponentState.Reset();
+            Random.seed = Random.DefaultSeed;
         }
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
     public static class Random
     {
         // Fixed start seed (any constant works; none is shown by the code).
-        private const int DefaultSeed = 12345;
+        internal const int DefaultSeed = 12345;
 
         private static int s_Seed;
         private static uint s_X, s_Y, s_Z, s_W;
