@@ -1,5 +1,5 @@
-// The player's commands: what a phone's user and operating system do to the game. Only `wait`, `key`
-// and `swipe` run frames; the others act between frames.
+// The player's commands: what a phone's user and operating system do to the game. Only `wait`, `key`,
+// `swipe`, `touch` and `gui` (one frame, for OnGUI) run frames; the others act between frames.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -29,6 +29,12 @@ namespace Player
                 case "background": Engine.SendApplicationPause(true); break;
                 case "foreground": Engine.SendApplicationPause(false); break;
                 case "quit": Application.Quit(); break;
+                // Developer's tools: not a phone user's actions.
+                case "scene": Application.LoadLevel(rest); break;
+                case "gui": GUI.QueueClick(rest); Engine.Step(); break;
+                case "touch": Touch(words); break;
+                case "testsector": ActionScene.TestSector = rest.Length > 0 ? rest : null; break;
+                case "testsquad": ActionScene.TestSquad(rest); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
         }
@@ -129,7 +135,39 @@ namespace Player
             Input.SetTouches(new Touch[0]);
         }
 
-        /// <summary>The loaded scene, then the text of every active label (any component with a public string `text`) and the textures shown.</summary>
+        /// <summary>
+        /// Developer's tool: one finger down at X Y, held still (or moved evenly to X2 Y2) for SECONDS, then
+        /// lifted: a tap, a hold or a drag of what lies under it.
+        /// </summary>
+        static void Touch(string[] words)
+        {
+            float[] v = new float[words.Length - 1];
+            for (int i = 0; i < v.Length; i++)
+                if (!float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out v[i])) v = null;
+            if (v == null || (v.Length != 3 && v.Length != 5))
+            {
+                Console.WriteLine("usage: touch X Y SECONDS [X2 Y2]");
+                return;
+            }
+            Vector2 pos = new Vector2(v[0], v[1]);
+            Vector2 end = v.Length == 5 ? new Vector2(v[3], v[4]) : pos;
+            int steps = Math.Max(1, (int)Math.Round(v[2] / Time.Step));
+            Vector2 delta = new Vector2((end.x - pos.x) / steps, (end.y - pos.y) / steps);
+            TouchPhase phase = v.Length == 5 ? TouchPhase.Moved : TouchPhase.Stationary;
+            Input.SetTouches(new[] { new Touch(0, pos, Vector2.zero, TouchPhase.Began) });
+            Engine.Step();
+            for (int i = 0; i < steps && !Engine.QuitRequested; i++)
+            {
+                pos = new Vector2(pos.x + delta.x, pos.y + delta.y);
+                Input.SetTouches(new[] { new Touch(0, pos, delta, phase) });
+                Engine.Step();
+            }
+            Input.SetTouches(new[] { new Touch(0, pos, Vector2.zero, TouchPhase.Ended) });
+            Engine.Step();
+            Input.SetTouches(new Touch[0]);
+        }
+
+        /// <summary>The loaded scene, then the text of every active label (any component with a public string `text`), the textures shown and the sounds playing.</summary>
         static void PrintScreen()
         {
             Console.WriteLine("scene " + Application.loadedLevel + " \"" + Application.loadedLevelName + "\"");
@@ -139,6 +177,7 @@ namespace Player
                 foreach (Component c in go.GetComponents(typeof(Component)))
                 {
                     if (c is Behaviour && !((Behaviour)c).enabled) continue;
+                    if (c is AudioSource && ((AudioSource)c).isPlaying) Console.WriteLine("  " + go.name + ": [sound " + ((AudioSource)c).clip.name + "]");
                     PropertyInfo text = c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public);
                     if (text != null && text.PropertyType == typeof(string) && text.CanRead)
                         Console.WriteLine("  " + go.name + ": " + text.GetValue(c));

@@ -29,7 +29,10 @@ namespace Player
         {
             Engine.RegisterScene(0, "Splash", SplashScene.Build);
             Engine.RegisterScene(1, SceneNames.Initial, InitialScene.Build);
+            Engine.RegisterScene(2, SceneNames.Menu, MenuScene.Build);
+            Engine.RegisterScene(3, SceneNames.Action, ActionScene.Build);
             // The scenes SceneLoader loads by name are registered here by their builders.
+            DebugScenes.Register();
         }
     }
 }

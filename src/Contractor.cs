@@ -164,8 +164,9 @@ public class Contractor {
 			}
 			
 			// Milestone change is announced only on the first step; after the premade table ends
-			// the number keeps counting up from where the table stopped.
-			if( milestoneStepIndex == 0 ) {
+			// the number keeps counting up from where the table stopped. A pass past the table's
+			// end announces nothing: the repeat it turns into does.
+			if( milestoneStepIndex == 0 && milestoneIndex < currentLevelFlow.milestoneData.Count ) {
 				if( !endOfPremade ) {
 					GamePlayEventManager.TriggerMilestoneChanged( milestoneIndex + 1 );
 				} else {

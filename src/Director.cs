@@ -221,6 +221,7 @@ public class Director : MonoBehaviour
     }
     void OnHeadstartActivated()
     {
+        GamePlayEventManager.TriggerLaunchHeadstart();
 
     }
 

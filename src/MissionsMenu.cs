@@ -457,9 +457,9 @@ public class MissionsMenu : MonoBehaviour
 		UILabel progress, UILabel status, UILabel skipPrice, UITweener skipTween, GameObject skipButton,
 		UITweener completeTween,UITweener progressTween)
 	{
-		// Only active missions show a skip button and price; any other status shows the completed
-		// state instead.
-		if(mission.Status == Mission.MissionStatus.Active)
+		// Missions still to do show a skip button and price: between runs they stand by (Save turns
+		// Active back to StandBy); any other status shows the completed state instead.
+		if(mission.Status == Mission.MissionStatus.Active || mission.Status == Mission.MissionStatus.StandBy)
 		{
 			skipButton.SetActive(true);
 			skipPrice.text = mission.SkipPrice.ToString();

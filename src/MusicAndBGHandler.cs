@@ -412,11 +412,10 @@ public class MusicAndBgHandler : MonoBehaviour {
             {
                 MusicPackage.StartingPoint lastPlayed = null;
                 lastPlayed = (MusicPackage.StartingPoint)session.Get("MUSIC_LASTPLAYED");
-                // Removal relies on StartingPoint equality; the class does not override Equals, so
-                // this matches only the same stored instance.
-                if (lastPlayed != null && indexList.Contains(lastPlayed))
+                // The index is built anew each time, so the last track is matched by its loop and intro.
+                if (lastPlayed != null)
                 {
-                    indexList.Remove(lastPlayed);
+                    indexList.RemoveAll(p => p.loop == lastPlayed.loop && p.intro == lastPlayed.intro);
                 }
             }
 

@@ -13,10 +13,15 @@ public class Quality : MonoBehaviour {
 
 	void OnEnable() {
 		qNames = QualitySettings.names;
+		// The start-up settings, then the battery-saving changes the options raise.
+		SetQuality();
+		SetFPS();
+		SetEffects();
+		UIManager.OnBatterySaveChange += OnBatterySavingModeChanged;
 	}
 
 	void OnDisable () {
-	
+		UIManager.OnBatterySaveChange -= OnBatterySavingModeChanged;
 	}
 
     /// <summary>

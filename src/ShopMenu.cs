@@ -456,7 +456,7 @@ public class ShopMenu : MonoBehaviour
     private void UpdateItemStatus(IAPItem item)
     {
         // Covers every type RefreshIAPItems handles except the two gifts; those and any other type
-        // throw ArgumentException.
+        // leave the rows as they are, so their delivery that follows still runs.
         switch (item.Type)
         {
             case IAPType.reclaim_01_core_multiplier:
@@ -484,7 +484,7 @@ public class ShopMenu : MonoBehaviour
                 RefreshItemStatus(IAPType.reclaim_01_score_x_pack, scoreXPackButtonSet, scoreXPackPrice, scoreXPackButton);
                 break;
             default:
-                throw new ArgumentException("Matching iap type not found!");
+                break;
         }
     }
 

@@ -16,6 +16,7 @@ public class StartBoostHUD : BaseHUD {
 	public GameObject scoreMultiplierShardIcon;
 	public GameObject scoreMultiplierAmountSet;
 	public UILabel scoreMultiplierAmount;
+	public GameObject headstartButton;
 	
 	private UITweener scoreMultiplierTween;
 	
@@ -31,6 +32,7 @@ public class StartBoostHUD : BaseHUD {
 
 	protected override void InitializeStartValues(){
 		scoreMultiplierButton.SetActive(false);
+		headstartButton.SetActive(false);
 	}
 	
 	protected override void RegisterLevelEventHandlers() {
@@ -46,6 +48,12 @@ public class StartBoostHUD : BaseHUD {
 
 		// The button hides after any click, whether or not the boost was accepted.
 		DeactivateButton(Boost.BoostType.Score_Multiplier_Increase,scoreMultiplierButton,scoreMultiplierTween);
+	}
+
+	public void OnHeadstartButtonClicked(){
+		if(Booster.Instance.UseBoost(Boost.BoostType.Headstart))
+			UIManager.TriggerHeadstartActivated();
+		headstartButton.SetActive(false);
 	}
 	
 	public void OnTweenEndScoreMultiplierButton(){
@@ -74,6 +82,7 @@ public class StartBoostHUD : BaseHUD {
 	private void OnShowButtonsDurationEnded(string timer){
 		if(scoreMultiplierActive)
 			DeactivateButton(Boost.BoostType.Score_Multiplier_Increase, scoreMultiplierButton, scoreMultiplierTween);
+		headstartButton.SetActive(false);
 
 	}
 	
@@ -83,6 +92,9 @@ public class StartBoostHUD : BaseHUD {
 	}
 	
 	private void ActivateButtons(){
+		// Headstart is offered once a run has reached the required milestone, with a stored use or its price.
+		headstartButton.SetActive(PlayerProgressionKeeper.Instance.Score.MaxMilestoneReached >= GameData.Instance.HeadstartMilestoneRequirement &&
+			(PlayerProgressionKeeper.Instance.Progression.HeadstartAmount > 0 || PlayerProgressionKeeper.Instance.AffordableWithResource(GameData.Instance.HeadstartCost, false)));
 
 		// Shown when a stored use exists or the price can be paid.
 		if(PlayerProgressionKeeper.Instance.Progression.ScoreMultiplierIncreaseAmount > 0 || 

@@ -76,6 +76,10 @@ public class Store : MonoBehaviour
 				return new StoreItem { Price = "20元" };
 			case IAPType.reclaim_01_shard_maxi_pack:
 				return new StoreItem { Price = "30元" };
+			case IAPType.reclaim_gift1:
+				return new StoreItem { Price = "1元" };
+			case IAPType.reclaim_gift2:
+				return new StoreItem { Price = "10元" };
 		
 			default:
 				return null;

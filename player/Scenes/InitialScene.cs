@@ -45,6 +45,8 @@ namespace Player
             gameData.tutorialParams = new TutorialParameters();
             data.AddComponent<Session>();
             data.AddComponent<SocialNetworking>();
+            // MissionDefinitions sets up the missions on enable, so it stays alive through the runs too (MissionData.cs).
+            MissionData.Fill(data.AddComponent<MissionDefinitions>());
         }
 
         static Cost Cost(Cost.CostType type, int amount)

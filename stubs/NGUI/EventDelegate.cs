@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+// Serializable as NGUI's is: a prefab's copy then calls its own copy of the target.
+[Serializable]
 public class EventDelegate
 {
 	public MonoBehaviour target;

@@ -9,7 +9,8 @@ public class Localization
 {
 	private static Localization mInstance;
 
-	/// <summary>The table, read from Resources on first use. The language starts as English.</summary>
+	/// <summary>The table, read from Resources on first use. The language starts as the one last chosen (kept in
+	/// PlayerPrefs "Language", as NGUI keeps it), else English.</summary>
 	public static Localization instance
 	{
 		get
@@ -47,6 +48,7 @@ public class Localization
 			}
 			mLanguage = value;
 			mColumn = column;
+			PlayerPrefs.SetString("Language", value);
 			List<GameObject> objects = new List<GameObject>(Engine.AllGameObjects);
 			foreach (GameObject go in objects)
 				if (go != null && go.activeInHierarchy) go.SendMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
@@ -85,6 +87,7 @@ public class Localization
 			for (int i = 1; i < row.Count; i++) texts[i - 1] = row[i].Replace("\\n", "\n");
 			mTable[row[0]] = texts;
 		}
+		mLanguage = PlayerPrefs.GetString("Language", mLanguage);
 		mColumn = System.Math.Max(0, System.Array.IndexOf(mLanguages, mLanguage));
 		if (mLanguages.Length > 0) mLanguage = mLanguages[mColumn];
 	}

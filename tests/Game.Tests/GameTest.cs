@@ -33,6 +33,7 @@ namespace Game.Tests
             foreach (GameObject go in Engine.AllGameObjects)
                 if (go != null && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
             Engine.Reset(saveDir);
+            typeof(Localization).GetField("mInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             foreach (Type t in typeof(GameManager).Assembly.GetTypes())
             {
                 if (t.IsGenericTypeDefinition) continue;
