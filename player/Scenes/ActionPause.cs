@@ -1,9 +1,12 @@
 // The action scene's pause, as the editor scene held it: the pause button, the pause screen (PauseHUD: best
 // score, the three missions, resume and exit run) in the HUD's PauseButton and PauseScreen objects, the
 // resume countdown screen, and a *Pause component beside each Animator, Animation, Rigidbody and
-// ParticleSystem of the run (its objects and its effect prefabs), so that a level pause holds them still.
-// Built after the other parts of the scene (ActionScene.Build calls it last but one).
+// ParticleSystem of the run (its objects, its effect prefabs and the enemies' and bosses' prefabs), so that
+// a level pause holds them still. No TweenPause: the run has no looping tween, and TweenPause enables its
+// tween on every resume, which would play a one-shot tween that was never started or end a finished one again.
+// Built after the other parts of the scene (ActionScene.Build calls it after BuildSound).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Player
@@ -52,11 +55,17 @@ namespace Player
             fade.onFinished.Add(MenuScene.Call(resume.AddComponent<PauseButton>(), "OnAnimationFinished"));
             MenuScene.Button(pause, "ExitRunButton", "pause_exit_run", MenuScene.Call(hud, "OnExitRunClicked"));
 
-            foreach (Type[] hold in Holds)
+            List<GameObject> held = new List<GameObject> { ActionScene.Root };
+            foreach (WeaponFxPooler.PoolCategoryType fx in ActionScene.FxPoolerPrefab.pool) held.Add(fx.objectToPool.gameObject);
+            foreach (EnemyGenerator enemies in ActionScene.Root.GetComponentsInChildren<EnemyGenerator>(true))
             {
-                Hold(ActionScene.Root, hold);
-                foreach (WeaponFxPooler.PoolCategoryType fx in ActionScene.FxPoolerPrefab.pool) Hold(fx.objectToPool.gameObject, hold);
+                held.Add(enemies.wingbotPrefab);
+                held.Add(enemies.fatbirdPrefab);
+                foreach (BossPair boss in enemies.bossRecord ?? new BossPair[0]) held.Add(boss.boss);
             }
+            foreach (GameObject root in held)
+                foreach (Type[] hold in Holds)
+                    if (root != null) Hold(root, hold);
         }
 
         static void Hold(GameObject root, Type[] hold)

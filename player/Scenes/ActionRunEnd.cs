@@ -9,7 +9,8 @@
 // - ResultsScreen: score, cores, shards, kills, bosses, milestone, the new-highscore mark, "ResultsMainMenu",
 //   "ResultsNewRun", share and tweet (SocialNetworking's are empty). Its Facebook login window is left out:
 //   nothing opens it (ShowFbLoginWindow has no caller and FBLogin is empty).
-// - The headstart button of StartBoostHUD, and the collectibles (Collectibles.cs).
+// - The headstart button of StartBoostHUD, the names of BoostHUD's running boosts, and the collectibles
+//   (Collectibles.cs).
 // Labels and buttons are made with MenuScene's helpers.
 using UnityEngine;
 using M = Player.MenuScene;
@@ -25,6 +26,9 @@ namespace Player
             boost.headstartButton.AddComponent<UILabel>();
             boost.headstartButton.AddComponent<UILocalize>().key = "start_boost_headstart";
             boost.headstartButton.AddComponent<UIButton>().onClick.Add(M.Call(boost, "OnHeadstartButtonClicked"));
+
+            BoostHUD boosts = uiRoot.GetComponentInChildren<BoostHUD>();
+            foreach (Transform t in new[] { boosts.magnet, boosts.weaponPotency, boosts.scoreMultiplier }) M.Label(t.gameObject, t.name + "Boost", "boost_" + t.name);
 
             ReviveScreen revive = uiRoot.AddComponent<ReviveScreen>();
             revive.playerDeathCountDownDuration = 5;

@@ -130,6 +130,7 @@ namespace Player
             BuildRunEnd(UIRoot);
             BuildTutorial(UIRoot);
             BuildSound(Root);
+            ActionPauseUI.Build(UIRoot);
             BuildDebug(Root, UIRoot);
         }
 

@@ -137,8 +137,9 @@ namespace Player
         /// </summary>
         static void Notice(MissionsHUD hud, ref Transform slot, TweenPosition slide, Mission.MissionType type)
         {
-            GameObject holder = Go(type + "Notice", hud.transform);
+            GameObject holder = Go(type + "NoticeSlot", hud.transform);
             slide.transform.parent = holder.transform;
+            slide.name = type + "Notice";
             slot = holder.transform;
             slide.from = new Vector3(-400f, 0f, 0f);
             slide.duration = 0.5f;

@@ -22,7 +22,7 @@ namespace Game.Tests
             Engine.Run(6.6f);
             Player.Commands.Run("click MissionsButton");
             Engine.Run(1f);
-            Assert.Equal("MISSION_COLLECT_CORES", GameObject.Find("ScavengerDescription").GetComponent<UILabel>().text);
+            Assert.Equal("COLLECT 20 CORES", GameObject.Find("ScavengerDescription").GetComponent<UILabel>().text);
             Assert.Equal("100", GameObject.Find("ScavengerSkipPrice").GetComponent<UILabel>().text);
 
             Player.Commands.Run("click ScavengerSkip");
@@ -39,6 +39,37 @@ namespace Game.Tests
             Assert.Equal(Mission.MissionStatus.Completed, Missions.ActiveScavengerMission.Status);
             Assert.Null(GameObject.Find("ScavengerSkip"));
             Assert.NotNull(GameObject.Find("ScavengerCompleted"));
+        }
+
+        [Fact]
+        public void FirstRunPlaysTheTutorialAndItsSavedCompletionKeepsItFromTheNextRun()
+        {
+            StartToRun();
+            Assert.True(Keeper.TutorialActive);
+            Assert.NotNull(GameObject.Find("SwipeHint"));
+            Player.Commands.Run("swipe left");
+            Engine.Run(12f);
+            Assert.NotNull(GameObject.Find("CoreHint"));
+
+            // The end screen's timer ends the tutorial so.
+            GameManager.TriggerTutorialCompleted();
+            Engine.Run(0.1f);
+            Assert.Null(Find<TutorialUI>());
+            Assert.True(PlayerPrefsDAO.Instance.GetLevelProgression().TutorialCompleted);
+
+            ResetWorld(SaveDir);
+            StartToRun();
+            Assert.False(Keeper.TutorialActive);
+            Assert.Null(Find<TutorialUI>());
+        }
+
+        /// <summary>The start, then the menu's start button, up to the tutorial's swipe hint on a first run.</summary>
+        static void StartToRun()
+        {
+            StartGame();
+            Engine.Run(6.6f);
+            Player.Commands.Run("click StartButton");
+            Engine.Run(10f);
         }
 
         [Fact]

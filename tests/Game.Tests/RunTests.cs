@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -25,8 +24,11 @@ namespace Game.Tests
             StartGame();
             Engine.Run(8f);
             Assert.Equal(Player.SceneNames.Menu, Application.loadedLevelName);
+            float bar = 0f;
+            UIManager.OnActionSceneLoadingPercentage += p => bar = Find<LaunchProgression>().progression.value;
             Player.Commands.Run("click StartButton");
             Engine.Run(4f);
+            Assert.True(bar > 0f);
             Assert.Equal(Player.SceneNames.Action, Application.loadedLevelName);
             Assert.Null(GameObject.Find(Player.SceneNames.MenuUI));
             Assert.NotNull(GameObject.Find(Player.SceneNames.ActionUI));
