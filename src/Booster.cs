@@ -279,15 +279,12 @@ public class Booster
 	}
 
 	/// <summary>
-	/// Boosts are ended only when the level is finished by force. A normal finish leaves them to
-	/// their level-scoped timers.
+	/// Every finish ends the boosts: the level's timers are dropped then (TimerUtility), so a boost
+	/// still on (one the wreck picked up after dying) would never end and would spoil the next run's.
 	/// </summary>
 	private void OnLevelFinished(bool forced)
 	{
-		if (forced)
-		{
-			SignalBoostsEnd();
-		}
+		SignalBoostsEnd();
 	}
 
 	/// <summary>

@@ -71,7 +71,7 @@ public class EnemyPounder : EnemyPWBase {
                 {
                     if (
                             yAngle <= horizontalSpreadAngle / 2 && yAngle >= 0
-                        || yAngle >= -horizontalSpreadAngle / 2 && yAngle < 0
+                        || yAngle >= 360 - horizontalSpreadAngle / 2 && yAngle < 360
                         )
                         return true;
                 }

@@ -114,7 +114,7 @@ namespace Player
             EndSet(screen, f + "Description", M.Label(row, n + "Description", null));
             EndSet(screen, f + "Criteria", M.Label(row, n + "Criteria", null));
             EndSet(screen, f + "Progress", M.Label(row, n + "Progress", null));
-            EndSet(screen, f + "ProgressBar", M.Bar<UIProgressBar>(row, n + "Bar"));
+            EndSet(screen, f + "ProgressBar", M.Child(row, n + "Bar").AddComponent<UIProgressBar>());
             GameObject active = M.Child(row, n + "Active");
             M.Fade(active, 0.3f, 1f, 0f);
             EndSet(screen, f + "ActiveStatus", active);

@@ -65,16 +65,17 @@ namespace Player
             pounder.weaponResetTime = 1.5f;
 
             EnemyHUD enemyHud = uiRoot.GetComponentInChildren<EnemyHUD>();
-            Percent(enemyHud.hitpointProgress, "EnemyHull");
-            Percent(enemyHud.shieldProgress, "EnemyShield");
-            Percent(enemyHud.bossHitpointProgress, "BossHull");
-            Percent(enemyHud.bossShieldProgress, "BossShield");
+            Percent(enemyHud.hitpointProgress, enemyHud.enemyHUD, "EnemyHull");
+            Percent(enemyHud.shieldProgress, enemyHud.enemyHUD, "EnemyShield");
+            Percent(enemyHud.bossHitpointProgress, enemyHud.bossHUD, "BossHull");
+            Percent(enemyHud.bossShieldProgress, enemyHud.bossHUD, "BossShield");
             Root.AddComponent<CombatLog>();
         }
 
-        /// <summary>A label under the bar that shows its value in percent, as NGUI's bar label does.</summary>
-        static void Percent(UISlider bar, string name)
+        /// <summary>The bar in the panel EnemyHUD shows and hides, with a label showing its value in percent, as NGUI's bar label does.</summary>
+        static void Percent(UISlider bar, GameObject panel, string name)
         {
+            bar.transform.parent = panel.transform;
             UILabel label = Go(name, bar.transform).AddComponent<UILabel>();
             bar.onChange.Add(new EventDelegate(() => label.text = name + " " + Mathf.RoundToInt(bar.value * 100f) + "%"));
         }

@@ -42,7 +42,7 @@ namespace Player
             return new[]
             {
                 Pack("ShieldTester", Warfare.WeaponLayout.Gatling, "StayClose GATLING 4", "StayClose CEASE_FIRE 2"),
-                Pack("CannonFodder", Warfare.WeaponLayout.Laser2, "StayClose CEASE_FIRE 5"),
+                Pack("CannonFodder", Warfare.WeaponLayout.Laser2, "StaticX0Y0Z3 CEASE_FIRE 5"),
                 Pack("Gunner", Warfare.WeaponLayout.Gatling, "FollowY0Z3 GATLING 4", "StayAway CEASE_FIRE 2"),
                 Pack("Bomber", Warfare.WeaponLayout.Pounder, "FollowY0Z4 POUNDER 5", "StayClose CEASE_FIRE 2"),
                 Pack("Sniper", Warfare.WeaponLayout.Laser, "LaserTargeting LASER 4", "StayAway CEASE_FIRE 2"),

@@ -72,10 +72,11 @@ namespace Player
             db.sectorList.Add(Road("Ridge", Sector.SectorType.OBSTACLE_RUN, Block(2, 2, true), Block(2, 2, true)));
             db.sectorList.Add(Road("Canyon", Sector.SectorType.OBSTACLE_RUN, Block(1, 1, true), Block(1, 1, true)));
             db.sectorList.Add(Road("Squadron", Sector.SectorType.FIGHT,
-                Block(3, 3, true, Trigger(GameConstants.TriggerType.SPAWN_ENEMY_SQUAD, Squads[0])),
-                Block(3, 3, true, Trigger(GameConstants.TriggerType.ENEMY_RETREAT))));
+                Block(3, 3, true, Trigger(GameConstants.TriggerType.SPAWN_ENEMY_SQUAD, Squads[0])), Block(3, 3, true)));
+            // A squad fights until it is killed or a boss comes, whose block sends what is left of it away.
             foreach (string boss in Bosses)
-                db.sectorList.Add(Road("Boss" + boss, Sector.SectorType.BOSS, Block(3, 3, true, Trigger(GameConstants.TriggerType.SPAWN_BOSS, boss))));
+                db.sectorList.Add(Road("Boss" + boss, Sector.SectorType.BOSS, Block(3, 3, true, Trigger(GameConstants.TriggerType.ENEMY_RETREAT),
+                    Trigger(GameConstants.TriggerType.SPAWN_BOSS, boss))));
             pooler.sectorDatabase = db;
 
             // Milestone 1 opens with one of three sectors (LevelProgression keeps the last two first

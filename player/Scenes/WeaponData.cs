@@ -17,9 +17,9 @@ namespace Player
         static WeaponStats Tier(float k)
         {
             return new WeaponStats(
-                new GatlingStats(0.1f, 400f, 15, 45, 2f * k, 3f, 1.5f, 4f, 4f, 0.5f, 60f, 60f, 0.1f),
-                new LaserStats(400f, 0.1f, 1f * k, 2f, 3f, 60f, 60f, 0.2f),
-                new PounderStats(400f, 30f * k, (int)(2 * k), 0.8f, 0.3f, 3f, 60f, 60f, 0.1f));
+                new GatlingStats(0.1f, 400f, 15, 45, 3f * k, 3f, 1.5f, 4f, 4f, 0.5f, 60f, 60f, 0.1f),
+                new LaserStats(400f, 0.1f, 2f * k, 2f, 3f, 60f, 60f, 0.2f),
+                new PounderStats(400f, 40f * k, (int)(2 * k), 0.8f, 0.3f, 3f, 60f, 60f, 0.1f));
         }
 
         /// <summary>The pooled effects of the enemies' guns, added once to the FX pooler prefab.</summary>

@@ -64,6 +64,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HeadstartOfferedAtTheStartLaunchesTheHeadstart()
+        {
+            StartRun();
+            PlayerProgressionKeeper.Instance.Score.MaxMilestoneReached = 2;
+            bool launched = false;
+            LevelCreationEventManager.OnHeadstartUpdate += active => launched = active;
+            Engine.Run(1f);
+            Player.Commands.Run("click headstartButton");
+            Assert.True(launched);
+            Assert.Equal(45, PlayerProgressionKeeper.Instance.Score.R3);
+            Assert.Null(GameObject.Find("headstartButton"));
+        }
+
+        [Fact]
         public void RevivePriceRisesAsTheCodeSaysAndIsRefusedWhenShardsAreShort()
         {
             Engine.Build(Player.InitialScene.Build);

@@ -9,7 +9,8 @@ namespace UnityEngine
     {
         static bool inHandler;
 
-        public static bool isDebugBuild { get { return false; } }
+        /// <summary>A development build when GAME_DEVELOPMENT_BUILD is 1 (as Unity's "Development Build" box); else a release build.</summary>
+        public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("GAME_DEVELOPMENT_BUILD") == "1"; } }
 
         public static void Log(object message) { Write(LogType.Log, Text(message), ""); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
