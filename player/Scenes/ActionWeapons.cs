@@ -27,9 +27,7 @@ namespace Player
             GatlingGun gatling = turret.GetComponent<GatlingGun>();
             gatling.barrelMouth.transform.localPosition = new Vector3(0f, 0f, 3f);
             gatling.gatlingDamage = 5f;
-            gatling.gatlingDamageRate = 0.1f;
             gatling.overHeatTimeIncreasePerUpgrade = 0.5f;
-            gatling.gatlingFireMesh.SetActive(false);
             GunFollow aim = Go("GunFollow", ship.transform).AddComponent<GunFollow>();
             aim.naturalPosition = Go("GunRest", ship.transform).transform;
             aim.minZProximity = 60f;
@@ -38,10 +36,10 @@ namespace Player
             aim.returnToNaturalPositionSmoothness = new Vector3(0.3f, 0.3f, 0.3f);
             GatlingRotator rotator = turret.GetComponent<GatlingRotator>();
             rotator.target = aim;
-            rotator.maxVerticalUpwardsReachAngle = 40f;
-            rotator.maxVerticalDownwardsReachAngle = 40f;
             rotator.randomSpreadUpdateRate = 0.1f;
-            // The cone a new target is picked in; with no target of its own it turns nothing.
+            // No damping: the rotator looks straight at the aim point. The reach angles (sdlr's, whose own
+            // target stays empty so that it turns nothing) set the cone a new target is picked in.
+            rotator.maxVerticalUpwardsReachAngle = 40f;
             rotator.sdlr = turret.gameObject.AddComponent<SmoothDampLookRotation>();
             rotator.sdlr.maxHorizontalSpreadAngle = 40f;
 

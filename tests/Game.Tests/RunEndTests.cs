@@ -51,7 +51,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TimedBoostEndsAfterItsDuration()
+        public void TimedBoostEndsAfterItsDurationOrWithTheLevel()
         {
             Engine.Build(Player.InitialScene.Build);
             List<float> ended = new List<float>();
@@ -61,6 +61,10 @@ namespace Game.Tests
             Engine.Run(3f);
             Assert.Single(ended);
             Assert.InRange(ended[0] - start, 1.95f, 2.1f);
+            // The level's timers are dropped when it finishes, so its boosts end there.
+            Booster.Instance.TriggerBoost(new Boost(Boost.BoostType.Magnet, Boost.BoostLifeSpan.Time_Limited, 1f, 2f));
+            GameManager.TriggerLevelFinished(false);
+            Assert.Equal(2, ended.Count);
         }
 
         [Fact]

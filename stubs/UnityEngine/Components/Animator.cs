@@ -221,6 +221,7 @@ namespace UnityEngine
                 if (p.left > 0f) continue;
                 run.pending.Remove(p);
                 Rule r = p.rule;
+                if (r.layer >= 0 && run.states[r.layer] != r.fromState) continue;   // the layer has left that state
                 if (r.method != null)
                 {
                     if (r.argument != null) gameObject.SendMessage(r.method, r.argument);
