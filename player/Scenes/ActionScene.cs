@@ -136,8 +136,9 @@ namespace Player
 
         static GameObject BuildShip(Transform anchor)
         {
+            // The root's box meets the road (Director turns it off for a revive); shots hit the hull box on
+            // Model, whose parent holds the ship's WarfareEntity, as EnemyBullet expects.
             GameObject ship = Go("Gunship", anchor);
-            ship.layer = (int)Reef.UnityLayer.PlayerHull;
             BoxCollider hull = ship.AddComponent<BoxCollider>();
             hull.size = new Vector3(10f, 4f, 12f);
             // Kinematic: the ship follows the tractor; FloatingEngine's forces move nothing.
@@ -146,7 +147,7 @@ namespace Player
             ship.AddComponent<GatlingTargettingSystem>().playerBullsEye = Go("BullsEye", ship.transform).transform;
 
             GameObject model = Go("Model", ship.transform);
-            model.layer = ship.layer;
+            model.layer = (int)Reef.UnityLayer.PlayerHull;
             BoxCollider mesh = model.AddComponent<BoxCollider>();
             mesh.size = hull.size;
             model.AddComponent<Renderer>();

@@ -21,7 +21,7 @@ namespace Player
             "Gatling_Overheat Gatling_Steam Ricochet_1 Ricochet_2 Ricochet_3 Ricochet_4 Ricochet_5 Ricochet_6 " +
             "Pounder_Particle_Charge Potent_Pounder_Charges Pounder_Shot Potent_Pounder_Shot PounderBullet_Away " +
             "Potent_Pounder_Away Pounder_Reload Potent_Pounder_Reloads PounderHullHit PounderShieldHit " +
-            "GatlingHit_Shield_SS Enemy_BeingShot Enemy_TeleportIn Plasma_Engine Explosion_Big WingbotDeath WingbotDeath2 " +
+            "GatlingHit_Shield_SS Enemy_BeingShot Enemy_TeleportIn Plasma_Engine Explosion_Big Explosion_Small WingbotDeath WingbotDeath2 " +
             "WingbotDeath3 FatbirdDeath Enemy_Gatling_Start Enemy_Gatling_Loop Enemy_Gatling_Stop Enemy_Laser_Start " +
             "Enemy_Laser_Loop Enemy_Laser_Stop LaserHit_Hull_Start LaserHit_Hull_Stop EnemyPounderCharge EnemyPounderFire " +
             "Env_ArcticWind BG_Action Boss_Engine Boss_Incoming Boss_StateChange1 Boss_StateChange2 Boss_Death";
@@ -46,7 +46,7 @@ namespace Player
             go.transform.position = position;
             SoundManager manager = go.AddComponent<SoundManager>();
             manager.soundClipDatabase = Database();
-            manager.soundChannelCount = 24;
+            manager.soundChannelCount = 32;
             manager.volumeModifier = 1f;
             manager.soundLevelChangeModifier = 2f;
             manager.pitchChangeModifier = 0.05f;
