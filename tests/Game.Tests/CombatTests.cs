@@ -12,12 +12,7 @@ namespace Game.Tests
         /// <summary>Scene 1's kept objects, a save whose tutorial is done, then the action scene, with the ship moved off the lane of pickups.</summary>
         static Gunship StartRun()
         {
-            Player.Program.RegisterScenes();
-            LevelProgression progression = new LevelProgression();
-            progression.TutorialCompleted = true;
-            PlayerPrefsDAO.Instance.Insert(progression);
-            Engine.Build(Player.InitialScene.Build);
-            Application.LoadLevel(Player.SceneNames.Action);
+            OpenScene();
             Engine.Run(0.2f);
             return Player.ActionScene.Ship.GetComponent<Gunship>();
         }

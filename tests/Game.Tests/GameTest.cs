@@ -54,6 +54,17 @@ namespace Game.Tests
             Application.LoadLevel(0);
         }
 
+        /// <summary>Scene 1's kept objects and a save whose tutorial is done, then the given scene (the action scene by default).</summary>
+        protected static void OpenScene(string scene = Player.SceneNames.Action)
+        {
+            Player.Program.RegisterScenes();
+            LevelProgression progression = new LevelProgression();
+            progression.TutorialCompleted = true;
+            PlayerPrefsDAO.Instance.Insert(progression);
+            Engine.Build(Player.InitialScene.Build);
+            Application.LoadLevel(scene);
+        }
+
         protected static T Find<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;

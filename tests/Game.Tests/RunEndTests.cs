@@ -7,17 +7,6 @@ namespace Game.Tests
 {
     public class RunEndTests : GameTest
     {
-        /// <summary>Scene 1's kept objects, a save whose tutorial is done, then the action scene.</summary>
-        static void StartRun()
-        {
-            Player.Program.RegisterScenes();
-            LevelProgression progression = new LevelProgression();
-            progression.TutorialCompleted = true;
-            PlayerPrefsDAO.Instance.Insert(progression);
-            Engine.Build(Player.InitialScene.Build);
-            Application.LoadLevel(Player.SceneNames.Action);
-        }
-
         static string Text(string label)
         {
             return GameObject.Find(label).GetComponent<UILabel>().text;
@@ -33,7 +22,7 @@ namespace Game.Tests
         [Fact]
         public void CollectedCoresAddToTheRunAndTwiceWithTheDoubler()
         {
-            StartRun();
+            OpenScene();
             int taken = 0;
             CollectibleEventManager.OnR1Collected += amount => taken += amount;
             Engine.Run(2f);
@@ -70,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void HeadstartOfferedAtTheStartLaunchesTheHeadstart()
         {
-            StartRun();
+            OpenScene();
             PlayerProgressionKeeper.Instance.Score.MaxMilestoneReached = 2;
             bool launched = false;
             LevelCreationEventManager.OnHeadstartUpdate += active => launched = active;
@@ -129,7 +118,7 @@ namespace Game.Tests
         [Fact]
         public void DeathOffersReviveAndDecliningEndsInResultsThenANewRun()
         {
-            StartRun();
+            OpenScene();
             Engine.Run(2f);
             KillShip();
             // Score.R4 starts at one free revive a run.

@@ -7,17 +7,6 @@ namespace Game.Tests
 {
     public class RunTests : GameTest
     {
-        /// <summary>Scene 1's objects (GameData and the others kept across loads) and a save whose tutorial is done, then the action scene.</summary>
-        static void StartRun()
-        {
-            Player.Program.RegisterScenes();
-            LevelProgression progression = new LevelProgression();
-            progression.TutorialCompleted = true;
-            PlayerPrefsDAO.Instance.Insert(progression);
-            Engine.Build(Player.InitialScene.Build);
-            Application.LoadLevel(Player.SceneNames.Action);
-        }
-
         [Fact]
         public void StartButtonLaunchesTheRun()
         {
@@ -42,7 +31,7 @@ namespace Game.Tests
             List<int> milestones = new List<int>();
             LevelCreationEventManager.OnChangeSector += (name, type) => laid.Add(name);
             GamePlayEventManager.OnMilestoneChanged += milestones.Add;
-            StartRun();
+            OpenScene();
             Engine.Run(20f);
 
             Assert.Contains(laid[0], new[] { "Plains", "Ridge", "Canyon" });
@@ -72,7 +61,7 @@ namespace Game.Tests
         {
             string first = null;
             LevelCreationEventManager.OnChangeSector += (name, type) => first = first ?? name;
-            StartRun();
+            OpenScene();
             Engine.Run(0.2f);
             // The lane limits live until the anchor passes 200 units are those of the first sector's second block.
             int right = SectorManager.Instance.SectorDatabase.FindFirstName(first).blocks[1].rightLaneCount;

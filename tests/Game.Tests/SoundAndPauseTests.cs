@@ -9,12 +9,7 @@ namespace Game.Tests
         /// <summary>Scene 1's kept objects, a save whose tutorial is done, then the given scene.</summary>
         static void Open(string scene)
         {
-            Player.Program.RegisterScenes();
-            LevelProgression progression = new LevelProgression();
-            progression.TutorialCompleted = true;
-            PlayerPrefsDAO.Instance.Insert(progression);
-            Engine.Build(Player.InitialScene.Build);
-            Application.LoadLevel(scene);
+            OpenScene(scene);
             Engine.Run(1f);
         }
 
