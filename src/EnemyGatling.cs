@@ -115,7 +115,7 @@ public class EnemyGatling : EnemyCDWBase
 
         // A new burst timer is created on every Initialize. Its callback goes through BurstReturn,
         // which ignores any id other than burstTimerId.
-        burstTimer = new CountdownTimer(LanverenUtility.GenerateId(), timeBetweenBursts, CountdownScope.Game, true, s => BurstReturn(s));
+        burstTimer = new CountdownTimer(LanverenUtility.GenerateId(), timeBetweenBursts, CountdownScope.Level, true, s => BurstReturn(s));
 	}
     /// <summary>
     /// Per-frame update. It keeps the firing visuals in sync, applies spread while firing, steers

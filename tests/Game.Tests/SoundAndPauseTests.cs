@@ -63,6 +63,9 @@ namespace Game.Tests
         public void PauseHoldsTheRunStillUntilTheResumeCountdownHasRun()
         {
             Open(Player.SceneNames.Action);
+            Engine.Run(5f);
+            int hits = 0;
+            WarfareEventManager.OnPlayerShieldHit += (p, w) => hits++;
             Player.Commands.Run("click PauseButton");
             Engine.Run(0.5f);
             float z = RunDistance;
@@ -75,6 +78,7 @@ namespace Game.Tests
             Assert.False(Player.ActionScene.PauseScreen.activeSelf);
             Engine.Run(3f);
             Assert.Equal(z, RunDistance);
+            Assert.Equal(0, hits);
             Assert.NotNull(GameObject.Find("ResumeScreen"));
             Engine.Run(1f);
             Assert.Null(GameObject.Find("ResumeScreen"));
