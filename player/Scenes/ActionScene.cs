@@ -16,7 +16,7 @@ namespace Player
     /// Engineer, TreasureMaster, MovingAnchor, Tractor, MainCamera, CrashCam (inactive, CrashCamController),
     /// the Director's prefabs SectorPoolerPrefab (LevelData; its enemySquadDatabase and bossRecord wait for
     /// the enemies) and FxPoolerPrefab (AddFx adds an effect to its pool), and the panels HUD switches:
-    /// PauseScreen, OptionsScreen, TipsScreen (inactive) and PauseButton, empty for the pause issue.
+    /// PauseScreen, OptionsScreen, TipsScreen (inactive; TipsScreen on UIRoot shows a tip in it) and PauseButton.
     /// </summary>
     public static partial class ActionScene
     {
@@ -260,6 +260,12 @@ namespace Player
             hud.pauseButton = PauseButton;
             hud.optionsScreenPanel = OptionsScreen;
             hud.tipsScreenPanel = TipsScreen;
+            // TipsScreen shows a tip in this panel as the run is left for the menu or a new run.
+            TipsScreen tips = UIRoot.AddComponent<TipsScreen>();
+            tips.numberOfTips = 5;
+            tips.tipsScreen = TipsScreen;
+            MenuScene.Fade(TipsScreen, 0.5f, 0f, 1f);
+            tips.tipLabel = MenuScene.Label(TipsScreen, "Tip", null);
             Wire(hud);
             Tween<TweenAlpha>(hud.rewards, hud, "OnTweenEndRewards");
             Tween<TweenScale>(hud.rewards, null, null);

@@ -151,15 +151,10 @@ namespace Player
             return w.AddComponent<T>();
         }
 
-        /// <summary>TipsScreen shows a tip when a run is left; TipsScreenReverse shows it again as a new run loads.</summary>
+        /// <summary>TipsScreenReverse shows the tip that TipsScreen (action scene) showed again, after a new run.</summary>
         static void BuildTips()
         {
             GameObject tips = Child(UIRoot, "Tips");
-            TipsScreen screen = tips.AddComponent<TipsScreen>();
-            screen.numberOfTips = 5;
-            screen.tipsScreen = Child(tips, "TipsPanel");
-            Fade(screen.tipsScreen, 0.5f, 0f, 1f);
-            screen.tipLabel = Label(screen.tipsScreen, "Tip", null);
             TipsScreenReverse reverse = tips.AddComponent<TipsScreenReverse>();
             reverse.tipsScreen = Child(tips, "TipsReversePanel", false);
             Fade(reverse.tipsScreen, 0.5f, 1f, 0f).onFinished.Add(Call(reverse, "OnTweenEnd"));

@@ -110,6 +110,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Player.Commands.Run("click ExitRunButton");
             Assert.True(PlayerPrefsDAO.Instance.GetScore().R1 > 1000);
+            Assert.Equal(UIUtility.NguiLocalize("tip_" + PlayerProgressionKeeper.Instance.LastTipShown), GameObject.Find("Tip").GetComponent<UILabel>().text);
             Engine.Run(4f);
             Assert.Equal(Player.SceneNames.Menu, Application.loadedLevelName);
         }
