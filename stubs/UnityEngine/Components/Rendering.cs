@@ -28,19 +28,9 @@ namespace UnityEngine
 
         public Material() { color = Color.white; }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            offsets = new Dictionary<string, Vector2>(source.offsets);
-            scales = new Dictionary<string, Vector2>(source.scales);
-        }
-
         public Color color { get; set; }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
         public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
@@ -50,55 +40,27 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        // A plain holder, left null until used: a copy made by Instantiate then shares the original's
-        // (and makes its own material copies on first use).
-        class Slots { public Renderer owner; public Material[] list = new Material[0]; }
-
-        Slots holder;
-
-        Slots slots { get { return holder ?? (holder = new Slots()); } set { holder = value; } }
+        Material[] list = new Material[0];
 
         public bool enabled { get; set; } = true;
 
-        /// <summary>The material as set up, shared with other renderers.</summary>
-        public Material sharedMaterial
-        {
-            get { return slots.list.Length > 0 ? slots.list[0] : null; }
-            set
-            {
-                var list = slots.list.Length > 0 ? (Material[])slots.list.Clone() : new Material[1];
-                list[0] = value;
-                slots = new Slots { list = list };
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])slots.list.Clone(); }
-            set { slots = new Slots { list = (Material[])value.Clone() }; }
-        }
-
-        /// <summary>This renderer's own copy of its first material, made on first use (an empty one if it had none).</summary>
+        /// <summary>The renderer's first material (an empty one if it had none).</summary>
         public Material material
         {
             get { return Own()[0]; }
             set { Own()[0] = value; }
         }
 
-        /// <summary>A new array of this renderer's own copies; setting it takes the given materials as they are.</summary>
+        /// <summary>A new array of this renderer's materials; setting it takes the given materials as they are.</summary>
         public Material[] materials
         {
             get { return (Material[])Own().Clone(); }
-            set { slots = new Slots { owner = this, list = (Material[])value.Clone() }; }
+            set { list = (Material[])value.Clone(); }
         }
 
         Material[] Own()
         {
-            if (slots.owner == (object)this && slots.list.Length > 0) return slots.list;
-            var list = new Material[Mathf.Max(1, slots.list.Length)];
-            for (int i = 0; i < list.Length; i++)
-                list[i] = i < slots.list.Length && slots.list[i] != null ? new Material(slots.list[i]) : new Material();
-            slots = new Slots { owner = this, list = list };
+            if (list.Length == 0) list = new Material[] { new Material() };
             return list;
         }
     }
@@ -151,8 +113,6 @@ namespace UnityEngine
         static int level = 5;
 
         public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-
-        public static int GetQualityLevel() { return level; }
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
         {
