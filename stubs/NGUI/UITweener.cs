@@ -1,6 +1,6 @@
 // Stand-in for NGUI's tweens (UITweener, TweenAlpha, TweenPosition, TweenScale, TweenColor) and UIPlayTween.
 // A tween runs while its component is enabled: playing enables it; at the end of a Once tween it disables
-// itself, then runs onFinished and sends callWhenFinished to eventReceiver. Easing is linear.
+// itself, then runs onFinished. Easing is linear.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,8 +9,6 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style
 	{
 		Once,
-		Loop,
-		PingPong,
 	}
 
 	/// <summary>The tween whose finished callbacks are running.</summary>
@@ -21,10 +19,7 @@ public abstract class UITweener : MonoBehaviour
 	public float delay;
 	/// <summary>Runs on real time, so it still plays while the game is paused (timeScale 0).</summary>
 	public bool ignoreTimeScale = true;
-	public int tweenGroup;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 
 	private float mFactor;
 	private int mDirection = 1;
@@ -94,29 +89,7 @@ public abstract class UITweener : MonoBehaviour
 		if (now < mStartTime) return;
 
 		mFactor += (duration > 0f ? delta / duration : 1f) * mDirection;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-			else if (mFactor < 0f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mDirection = -1;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= Mathf.Floor(mFactor);
-				mDirection = 1;
-			}
-		}
-		else
-		{
-			mFactor = Mathf.Clamp01(mFactor);
-		}
+		mFactor = Mathf.Clamp01(mFactor);
 
 		bool finished = style == Style.Once && (duration <= 0f || (mDirection > 0 && mFactor >= 1f) || (mDirection < 0 && mFactor <= 0f));
 		Sample(mFactor, finished);
@@ -126,8 +99,6 @@ public abstract class UITweener : MonoBehaviour
 			UITweener before = current;
 			current = this;
 			EventDelegate.Execute(onFinished);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 			current = before;
 		}
 	}
@@ -184,25 +155,21 @@ public class TweenColor : UITweener
 }
 
 /// <summary>
-/// Plays every UITweener of its tween group on tweenTarget (this object when unset), and on its children when
+/// Plays every UITweener on tweenTarget (this object when unset), and on its children when
 /// includeChildren is set; onFinished runs when all of them have finished. A click on the object plays it
 /// forward when playOnClick is set, as NGUI's default click trigger does.
 /// </summary>
 public class UIPlayTween : MonoBehaviour
 {
 	public GameObject tweenTarget;
-	public int tweenGroup;
 	public bool includeChildren;
 	public bool resetOnPlay;
 	public bool playOnClick = true;
 	/// <summary>Activates an inactive target before playing (else an inactive target is not played).</summary>
 	public bool enableThenPlay;
-	/// <summary>Deactivates the target once a reverse play has finished.</summary>
-	public bool disableAfterReverse;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	private List<UITweener> mPlaying = new List<UITweener>();
-	private bool mForward;
 
 	protected void OnClick()
 	{
@@ -218,11 +185,9 @@ public class UIPlayTween : MonoBehaviour
 			go.SetActive(true);
 		}
 		UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
-		mForward = forward;
 		mPlaying.Clear();
 		foreach (UITweener tween in tweens)
 		{
-			if (tween.tweenGroup != tweenGroup) continue;
 			mPlaying.Add(tween);
 			tween.Play(forward);
 			if (resetOnPlay) tween.ResetToBeginning();
@@ -233,8 +198,6 @@ public class UIPlayTween : MonoBehaviour
 	private void OnTweenFinished()
 	{
 		if (!mPlaying.Remove(UITweener.current) || mPlaying.Count > 0) return;
-		if (!mForward && disableAfterReverse)
-			(tweenTarget != null ? tweenTarget : gameObject).SetActive(false);
 		EventDelegate.Execute(onFinished);
 	}
 }
