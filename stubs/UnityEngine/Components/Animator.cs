@@ -86,15 +86,9 @@ namespace UnityEngine
         public void SetFloat(int id, float value) { Set(id, value); }
         public void SetInteger(string name, int value) { Set(StringToHash(name), value); }
         public void SetInteger(int id, int value) { Set(id, value); }
-        public void SetTrigger(string name) { Set(StringToHash(name), true); }
-        public void SetTrigger(int id) { Set(id, true); }
 
-        public bool GetBool(string name) { return Get(StringToHash(name)) is bool b && b; }
-        public bool GetBool(int id) { return Get(id) is bool b && b; }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { object v = Get(id); return v == null ? 0f : Convert.ToSingle(v); }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { object v = Get(id); return v == null ? 0 : Convert.ToInt32(v); }
 
         /// <summary>Makes stateName the current state of the layer at once.</summary>
         public void Play(string stateName, int layer = 0) { Enter(layer, stateName); }
@@ -137,12 +131,6 @@ namespace UnityEngine
         public void AddStateTransition(int layer, string fromState, float delay, string toState)
         {
             AddStateRule(new Rule { layer = layer, fromState = fromState, delay = delay, toLayer = layer, toState = toState });
-        }
-
-        /// <summary>`delay` seconds after the layer enters `state`, SendMessage(methodName[, argument]) on this object.</summary>
-        public void AddStateEvent(int layer, string state, float delay, string methodName, object argument = null)
-        {
-            AddStateRule(new Rule { layer = layer, fromState = state, delay = delay, method = methodName, argument = argument });
         }
 
         void AddStateRule(Rule r)
