@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Transform (and the Space enum): local position, rotation and scale with the
-// parent chain composed into world values; re-parenting keeps the world pose by default, as Unity.
+// parent chain composed into world values; re-parenting keeps the world pose, as Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,50 +103,33 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
         // ---- hierarchy ----
 
+        /// <summary>Moves this under the parent (null: to the root), keeping the world pose.</summary>
         public Transform parent
         {
             get { return parentTf; }
-            set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
-        /// <summary>Moves this under parent (null: to the root). With worldPositionStays the world pose is kept, else the local one.</summary>
-        public void SetParent(Transform parent, bool worldPositionStays)
-        {
-            if (!IsAlive(parent)) parent = null;
-            if (ReferenceEquals(parent, parentTf)) return;
-            for (Transform t = parent; t != null; t = t.parentTf)
+            set
             {
-                if (ReferenceEquals(t, this))
+                Transform parent = IsAlive(value) ? value : null;
+                if (ReferenceEquals(parent, parentTf)) return;
+                for (Transform t = parent; t != null; t = t.parentTf)
                 {
-                    Debug.LogError("Cannot make " + name + " a child of itself or of one of its children");
-                    return;
+                    if (ReferenceEquals(t, this))
+                    {
+                        Debug.LogError("Cannot make " + name + " a child of itself or of one of its children");
+                        return;
+                    }
                 }
-            }
-            Vector3 wp = position;
-            Quaternion wr = rotation;
-            Vector3 wsc = lossyScale;
-            AttachTo(parent);
-            if (worldPositionStays)
-            {
+                Vector3 wp = position;
+                Quaternion wr = rotation;
+                Vector3 wsc = lossyScale;
+                AttachTo(parent);
                 position = wp;
                 rotation = wr;
                 ls = parent == null ? wsc : DivideScale(wsc, parent.lossyScale);
+                Engine.Sync(go);
             }
-            Engine.Sync(go);
         }
 
         /// <summary>Re-links without touching the local values or running messages.</summary>
@@ -189,11 +172,6 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string name) { return Find(name); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray()) child.parent = null;
-        }
 
         /// <summary>Enumerates a copy of the children, so the loop may re-parent or destroy them.</summary>
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
