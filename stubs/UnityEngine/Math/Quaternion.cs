@@ -174,13 +174,6 @@ namespace UnityEngine
             return Normalized(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
         }
 
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-        }
-
         /// <summary>Angle in degrees (0..180) of the rotation that takes a to b.</summary>
         public static float Angle(Quaternion a, Quaternion b)
         {
