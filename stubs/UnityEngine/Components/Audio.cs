@@ -45,7 +45,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public float pan { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerVolume { get; set; }
 
@@ -107,9 +106,6 @@ namespace UnityEngine
             offset = time;
             paused = true;
         }
-
-        /// <summary>Nothing to hear; the source's own clip and state are left alone.</summary>
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 
         float Position()
         {
