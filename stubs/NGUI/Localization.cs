@@ -29,11 +29,6 @@ public class Localization
 	private string mLanguage = "English";
 	private int mColumn;
 
-	public string[] knownLanguages
-	{
-		get { return mLanguages; }
-	}
-
 	/// <summary>Setting a language the table has switches to it and sends OnLocalize to every active object.</summary>
 	public string currentLanguage
 	{

@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Input, Touch, TouchPhase and KeyCode: input that player/ feeds in
-// (SetKey, SetTouches, SetAcceleration) instead of a device. Key down/up edges last one frame.
+// (SetKey, SetTouches) instead of a device. Key down/up edges last one frame.
 using System;
 using System.Collections.Generic;
 
@@ -69,8 +69,6 @@ namespace UnityEngine
 
         /// <summary>The touches reported from now on, until replaced (pass an empty array for none).</summary>
         public static void SetTouches(Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
-
-        public static void SetAcceleration(Vector3 value) { acceleration = value; }
 
         /// <summary>Forgets all keys, touches and tilt.</summary>
         public static void Clear()

@@ -59,11 +59,6 @@ namespace UnityEngine
             return Array.IndexOf(names, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        }
-
         /// <summary>For player/: names a layer as a project's tag manager would.</summary>
         public static void SetLayerName(int layer, string layerName) { names[layer] = layerName; }
 

@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Rigidbody, ConfigurableJoint and ConfigurableJointMotion. A rigidbody
-// keeps its velocities; forces change them plainly (no inertia tensor, no gravity, no contact
+// keeps its velocities; forces change them plainly (unit mass, no inertia tensor, no gravity, no contact
 // response) and each fixed step a non-kinematic body moves its transform by them.
 namespace UnityEngine
 {
@@ -12,7 +12,6 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public float mass { get; set; } = 1f;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
@@ -44,12 +43,11 @@ namespace UnityEngine
 
         Vector3 Change(Vector3 amount, ForceMode mode)
         {
-            float m = mass > 0f ? mass : 1f;
             switch (mode)
             {
-                case ForceMode.Force: return amount * (Time.fixedDeltaTime / m);
+                case ForceMode.Force: return amount * Time.fixedDeltaTime;
                 case ForceMode.Acceleration: return amount * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return amount / m;
+                case ForceMode.Impulse: return amount;
                 default: return amount;
             }
         }

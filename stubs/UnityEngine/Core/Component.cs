@@ -70,8 +70,6 @@ namespace UnityEngine
                 Engine.SyncComponent(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return onEnabled; } }
     }
 
     public class MonoBehaviour : Behaviour

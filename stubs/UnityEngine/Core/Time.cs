@@ -41,9 +41,6 @@ namespace UnityEngine
         /// <summary>Scaled seconds of this frame; fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : delta; } }
 
-        public static float unscaledDeltaTime { get { return frames > 0 ? Step : 0f; } }
-        public static float unscaledTime { get { return (float)unscaledNow; } }
-
         /// <summary>Unscaled seconds since the first frame: advances 1/60 s a frame, not with the clock.</summary>
         public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
 
