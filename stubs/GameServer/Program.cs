@@ -8,11 +8,12 @@
 // Bodies are JSON with the keys of the game's *Request/*Response classes. The Facebook paths
 // (/m/pub/social/...) are not served: this build never signs a Facebook user in.
 //
-// Usage: GameServer [port] [dataDir]
-//   port     first argument, else env GAME_SERVER_PORT, else 8787 (the port in AppInfo.ServerUrl)
-//   dataDir  second argument, else env GAME_SERVER_DATA, else ./.serverdata
+// Usage: GameServer [port] [dataDir] [upgradeShop]
+//   port         first argument, else env GAME_SERVER_PORT, else 8787 (the port in AppInfo.ServerUrl)
+//   dataDir      second argument, else env GAME_SERVER_DATA, else ./.serverdata
+//   upgradeShop  third argument, else UpgradeShop.json beside the program (the csproj copies it from src/Resources/)
 // Stored in dataDir: devices.json (device records by deviceId) and upgrades.json (the test data; seeded on
-// the first run from the upgrade-shop JSON under src/Resources/ when one is found; a tester may edit it).
+// the first run from upgradeShop; a tester may edit it).
 
 using System.Net;
 using System.Text;
@@ -23,7 +24,6 @@ using Newtonsoft.Json.Linq;
 enum Status
 {
     SUCCESS = 0,
-    VALIDATION_ERROR = 1,
     USER_NOT_FOUND = 5,
     REQUIRES_SYS_INFO = 7,
     UNKNOWN_ERROR = 99
@@ -109,7 +109,7 @@ static class Program
         devices = File.Exists(devicesPath)
             ? JsonConvert.DeserializeObject<Dictionary<string, DeviceRecord>>(File.ReadAllText(devicesPath))
             : new Dictionary<string, DeviceRecord>();
-        upgrades = LoadUpgrades();
+        upgrades = LoadUpgrades(args.Length > 2 ? args[2] : Path.Combine(AppContext.BaseDirectory, "UpgradeShop.json"));
 
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -139,12 +139,6 @@ static class Program
             Reply(context, 404, null);
             return;
         }
-        if (context.Request.HttpMethod != "POST")
-        {
-            Console.WriteLine(context.Request.HttpMethod + " " + path + " -> 405");
-            Reply(context, 405, null);
-            return;
-        }
 
         string body;
         using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
@@ -168,7 +162,6 @@ static class Program
         {
             case Status.SUCCESS:
             case Status.REQUIRES_SYS_INFO: httpStatus = 200; break;
-            case Status.VALIDATION_ERROR: httpStatus = 400; break;
             case Status.USER_NOT_FOUND: httpStatus = 404; break;
             default: httpStatus = 500; break;
         }
@@ -178,95 +171,43 @@ static class Program
     /// <summary>Computes the answer from the request and what is stored, and logs the request.</summary>
     static Response Answer(string path, string body)
     {
-        Request request;
-        try
-        {
-            request = JsonConvert.DeserializeObject<Request>(body);
-        }
-        catch (JsonException e)
-        {
-            Console.WriteLine("POST " + path + " bad JSON -> VALIDATION_ERROR");
-            return Reply(Status.VALIDATION_ERROR, "The body is not a JSON request: " + e.Message);
-        }
-
+        Request request = JsonConvert.DeserializeObject<Request>(body);
         string line = "POST " + path + Describe(request);
-        Response response = Check(path, request);
-        if (response == null)
+        Response response;
+        if (path == "/m/pub/system/initialize")
         {
-            if (path == "/m/pub/system/initialize")
+            DeviceRecord record;
+            if (!devices.TryGetValue(request.DeviceId, out record))
             {
-                DeviceRecord record;
-                if (!devices.TryGetValue(request.DeviceId, out record))
-                {
-                    response = Reply(Status.REQUIRES_SYS_INFO, "No system info is stored for this device.");
-                }
-                else if (record.Device.InfoHash != request.SystemInfoHash)
-                {
-                    response = Reply(Status.REQUIRES_SYS_INFO, "The stored system info has another hash.");
-                }
-                else
-                {
-                    response = Reply(Status.SUCCESS, "Initialized.");
-                }
+                response = Reply(Status.REQUIRES_SYS_INFO, "No system info is stored for this device.");
             }
-            else if (path == "/m/pub/system/systemInfo")
+            else if (record.Device.InfoHash != request.SystemInfoHash)
             {
-                devices[request.DeviceId] = new DeviceRecord { Lang = request.Lang, Game = request.Game, Device = request.Device, Updated = DateTime.UtcNow };
-                File.WriteAllText(devicesPath, JsonConvert.SerializeObject(devices, Formatting.Indented));
-                response = Reply(Status.SUCCESS, "System info stored.");
-            }
-            else if (!devices.ContainsKey(request.DeviceId))
-            {
-                response = Reply(Status.USER_NOT_FOUND, "No system info is stored for this device.");
+                response = Reply(Status.REQUIRES_SYS_INFO, "The stored system info has another hash.");
             }
             else
             {
-                response = Reply(Status.SUCCESS, "Test data.");
-                response.UpgradeShop = upgrades.UpgradeShop;
-                response.PlayerProgression = upgrades.PlayerProgression;
+                response = Reply(Status.SUCCESS, "Initialized.");
             }
         }
-
-        Console.WriteLine(line + " -> " + (Status)response.Result.Code);
-        return response;
-    }
-
-    /// <summary>A VALIDATION_ERROR answer when a field the path needs is missing, else null.</summary>
-    static Response Check(string path, Request request)
-    {
-        Dictionary<string, string> errors = new Dictionary<string, string>();
-        if (request == null)
+        else if (path == "/m/pub/system/systemInfo")
         {
-            errors["body"] = "required";
+            devices[request.DeviceId] = new DeviceRecord { Lang = request.Lang, Game = request.Game, Device = request.Device, Updated = DateTime.UtcNow };
+            File.WriteAllText(devicesPath, JsonConvert.SerializeObject(devices, Formatting.Indented));
+            response = Reply(Status.SUCCESS, "System info stored.");
+        }
+        else if (!devices.ContainsKey(request.DeviceId))
+        {
+            response = Reply(Status.USER_NOT_FOUND, "No system info is stored for this device.");
         }
         else
         {
-            if (string.IsNullOrEmpty(request.DeviceId))
-            {
-                errors["deviceId"] = "required";
-            }
-            if (path == "/m/pub/system/initialize" && string.IsNullOrEmpty(request.SystemInfoHash))
-            {
-                errors["systemInfoHash"] = "required";
-            }
-            if (path == "/m/pub/system/systemInfo")
-            {
-                if (request.Device == null)
-                {
-                    errors["device"] = "required";
-                }
-                else if (!string.IsNullOrEmpty(request.Device.DeviceId) && request.Device.DeviceId != request.DeviceId)
-                {
-                    errors["device.deviceId"] = "differs from deviceId";
-                }
-            }
+            response = Reply(Status.SUCCESS, "Test data.");
+            response.UpgradeShop = upgrades.UpgradeShop;
+            response.PlayerProgression = upgrades.PlayerProgression;
         }
-        if (errors.Count == 0)
-        {
-            return null;
-        }
-        Response response = Reply(Status.VALIDATION_ERROR, "The request misses fields.");
-        response.ValidationErrors = errors;
+
+        Console.WriteLine(line + " -> " + (Status)response.Result.Code);
         return response;
     }
 
@@ -314,61 +255,18 @@ static class Program
         context.Response.Close();
     }
 
-    /// <summary>
-    /// upgrades.json when it exists; else the upgrade-shop JSON from src/Resources/ with a fresh player
-    /// progression, written to upgrades.json; else (no such file yet) empty shop lists and a fresh
-    /// progression, kept in memory only so that a later run can still seed from the file.
-    /// </summary>
-    static UpgradeData LoadUpgrades()
+    /// <summary>upgrades.json when it exists; else the shop from the seed file with a fresh player progression, written to upgrades.json.</summary>
+    static UpgradeData LoadUpgrades(string seed)
     {
         if (File.Exists(upgradesPath))
         {
             return JsonConvert.DeserializeObject<UpgradeData>(File.ReadAllText(upgradesPath));
         }
 
-        UpgradeData data = new UpgradeData { PlayerProgression = FreshProgression() };
-        string seed = FindUpgradeShopJson();
-        if (seed != null)
-        {
-            data.UpgradeShop = JObject.Parse(File.ReadAllText(seed));
-            File.WriteAllText(upgradesPath, JsonConvert.SerializeObject(data, Formatting.Indented));
-            Console.WriteLine("Test data seeded from " + seed + " into " + upgradesPath);
-            return data;
-        }
-
-        data.UpgradeShop = new JObject();
-        foreach (string list in new[] { "gatlingDamageUpgrades", "pounderDamageUpgrades", "maxHullUpgrades", "maxShieldUpgrades",
-            "shieldRegUpgrades", "magnetUpgrades", "weaponPotencyUpgrades", "scoreMultiplierUpgrades", "hullRepairUpgrades" })
-        {
-            data.UpgradeShop[list] = new JArray();
-        }
-        Console.WriteLine("No upgrade-shop JSON found under src/Resources/: /m/pub/dev/upgrades answers empty shop lists");
+        UpgradeData data = new UpgradeData { PlayerProgression = FreshProgression(), UpgradeShop = JObject.Parse(File.ReadAllText(seed)) };
+        File.WriteAllText(upgradesPath, JsonConvert.SerializeObject(data, Formatting.Indented));
+        Console.WriteLine("Test data seeded from " + seed + " into " + upgradesPath);
         return data;
-    }
-
-    /// <summary>The first file under a src/Resources/ above the working or program directory whose name holds "upgrade".</summary>
-    static string FindUpgradeShopJson()
-    {
-        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-        {
-            for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-            {
-                string resources = Path.Combine(dir.FullName, "src", "Resources");
-                if (Directory.Exists(resources))
-                {
-                    string found = Directory.EnumerateFiles(resources, "*", SearchOption.AllDirectories)
-                        .Where(f => Path.GetFileName(f).Contains("upgrade", StringComparison.OrdinalIgnoreCase)
-                            && (f.EndsWith(".json", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".txt", StringComparison.OrdinalIgnoreCase)))
-                        .OrderBy(f => f, StringComparer.Ordinal)
-                        .FirstOrDefault();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-        }
-        return null;
     }
 
     /// <summary>A new player's progression: every upgrade at level 0, multiplier 1, nothing unlocked.</summary>
