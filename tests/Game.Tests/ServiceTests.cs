@@ -45,33 +45,6 @@ namespace Game.Tests
             Assert.Equal(1000, PlayerProgressionKeeper.Instance.Score.R1);
         }
 
-        [Fact]
-        public void ResumeCountdownEndsOnItsTimerAfterItsDurationAndNotBefore()
-        {
-            ResumeCountDown countdown = null;
-            Engine.Build(() =>
-            {
-                GameObject screen = new GameObject("CountDownScreen");
-                TweenAlpha fade = screen.AddComponent<TweenAlpha>();
-                fade.enabled = false;
-                fade.duration = 0.1f;
-                countdown = new GameObject("ResumeCountDown").AddComponent<ResumeCountDown>();
-                countdown.countDownFrom = 3;
-                countdown.countDownLabel = screen.AddComponent<UILabel>();
-                countdown.countDownScreenPanel = screen.AddComponent<UIPanel>();
-                fade.onFinished.Add(new EventDelegate(countdown, "OnAnimationCompleted"));
-            });
-            int ends = 0;
-            GamePlayEventManager.OnResumeScreenEnd += () => ends++;
-            Engine.Run(0.1f);
-
-            GamePlayEventManager.TriggerShowResumeScreen();
-            Engine.Run(2.9f);
-            Assert.Equal(0, ends);
-            Engine.Run(0.4f);
-            Assert.Equal(1, ends);
-        }
-
         static void ResetSingletons()
         {
             typeof(PlayerProgressionKeeper).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);

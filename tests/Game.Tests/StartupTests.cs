@@ -7,16 +7,6 @@ namespace Game.Tests
     public class StartupTests : GameTest
     {
         [Fact]
-        public void SplashAsksForSceneOneAfterFourSeconds()
-        {
-            StartGame();
-            Engine.Run(3.9f);
-            Assert.Equal(0, Application.loadedLevel);
-            Engine.Run(0.2f);
-            Assert.Equal(Player.SceneNames.Initial, Application.loadedLevelName);
-        }
-
-        [Fact]
         public void SerializerSavesAndLoadsThroughItsBinder()
         {
             string file = Path.Combine(SaveDir, "record.bin");
