@@ -591,8 +591,6 @@ public class EnemyGenerator : MonoBehaviour
 			for (int i = 0; i < activeBosses.Count; i++)
 			{
 				BossBehaviourController current = activeBosses[i];
-				// Only the boss entering: one that came earlier already fights, and a second Initialize throws.
-				if (current.boss != entity) continue;
 				current.gameObject.SetActive(true);
 				current.Initialize(1);
 			}

@@ -55,16 +55,7 @@ namespace Player
 
             SectorDatabaseType db = new SectorDatabaseType();
             // The tutorial loops its two blocks until TutorialControls raises CUSTOMEVENT "TUTORIALEND".
-            RoadBlockType loopStart = Block(3, 3, false);
-            loopStart.loopContent = SectorTypes.LoopContentType.START;
-            loopStart.loopName = "tutorial";
-            loopStart.conditional = SectorTypes.ConditionalOrderType.UNTIL;
-            loopStart.stockConditions = GameConstants.StockConditions.CUSTOMEVENT;
-            loopStart.parameter = "TUTORIALEND";
-            RoadBlockType loopEnd = Block(3, 3, false);
-            loopEnd.loopContent = SectorTypes.LoopContentType.END;
-            loopEnd.loopName = "tutorial";
-            db.sectorList.Add(Road("Tutorial", Sector.SectorType.TUTORIAL, loopStart, loopEnd));
+            db.sectorList.Add(Road("Tutorial", Sector.SectorType.TUTORIAL, Loop("tutorial", GameConstants.StockConditions.CUSTOMEVENT, "TUTORIALEND")));
             // ALTER_SPEED is (speed change, seconds) as Engineer reads it; 0 keeps the base speed.
             db.sectorList.Add(Road("Plains", Sector.SectorType.TREASURE_HUNT,
                 Block(3, 3, true, Trigger(GameConstants.TriggerType.CHANGE_RENDER_SETTINGS, RenderPreset, "1"),
@@ -73,14 +64,19 @@ namespace Player
             db.sectorList.Add(Road("Canyon", Sector.SectorType.OBSTACLE_RUN, Block(1, 1, true), Block(1, 1, true)));
             db.sectorList.Add(Road("Squadron", Sector.SectorType.FIGHT,
                 Block(3, 3, true, Trigger(GameConstants.TriggerType.SPAWN_ENEMY_SQUAD, Squads[0])), Block(3, 3, true)));
-            // A squad fights until it is killed or a boss comes, whose block sends what is left of it away.
+            // A squad fights until it is killed or a boss comes, whose block sends what is left of it away;
+            // the road then loops until BossBehaviourController raises DEATH_BOSS, so one boss fights at a time.
             foreach (string boss in Bosses)
-                db.sectorList.Add(Road("Boss" + boss, Sector.SectorType.BOSS, Block(3, 3, true, Trigger(GameConstants.TriggerType.ENEMY_RETREAT),
-                    Trigger(GameConstants.TriggerType.SPAWN_BOSS, boss))));
+            {
+                SectorBlockType road = Road("Boss" + boss, Sector.SectorType.BOSS, Block(3, 3, true, Trigger(GameConstants.TriggerType.ENEMY_RETREAT),
+                    Trigger(GameConstants.TriggerType.SPAWN_BOSS, boss)));
+                road.blocks.AddRange(Loop("boss", GameConstants.StockConditions.DEATH_BOSS, ""));
+                db.sectorList.Add(road);
+            }
             pooler.sectorDatabase = db;
 
             // Milestone 1 opens with one of three sectors (LevelProgression keeps the last two first
-            // sectors out of the next run's choice); the last milestone repeats, a new boss each time.
+            // sectors out of the next run's choice); the last milestone repeats, a new boss each time once the last is dead.
             LevelFlow flow = new LevelFlow();
             flow.tutorialSectorName = "Tutorial";
             flow.milestoneData.Add(Milestone(new[] { "Plains", "Ridge", "Canyon" }, new[] { "Squadron" }));
@@ -156,6 +152,20 @@ namespace Player
             b.aiGrid = openGrid;
             b.triggerList.AddRange(triggers);
             return b;
+        }
+
+        /// <summary>Two plain blocks, the START and END of a loop that repeats UNTIL the condition is raised.</summary>
+        static RoadBlockType[] Loop(string name, GameConstants.StockConditions condition, string parameter)
+        {
+            RoadBlockType start = Block(3, 3, false), end = Block(3, 3, false);
+            start.loopContent = SectorTypes.LoopContentType.START;
+            start.loopName = name;
+            start.conditional = SectorTypes.ConditionalOrderType.UNTIL;
+            start.stockConditions = condition;
+            start.parameter = parameter;
+            end.loopContent = SectorTypes.LoopContentType.END;
+            end.loopName = name;
+            return new[] { start, end };
         }
 
         /// <summary>A trigger fired as the ship reaches the start of its block.</summary>

@@ -32,7 +32,14 @@ namespace Game.Tests
             LevelCreationEventManager.OnChangeSector += (name, type) => laid.Add(name);
             GamePlayEventManager.OnMilestoneChanged += milestones.Add;
             OpenScene();
-            Engine.Run(20f);
+            Engine.Run(22f);
+            // A boss sector's road loops while its boss lives; the flow goes on once it is dead.
+            Assert.StartsWith("Boss", laid.Last());
+            int count = laid.Count;
+            Engine.Run(8f);
+            Assert.Equal(count, laid.Count);
+            WarfareEventManager.TriggerGameEntityShot(Find<Boss>(), Player.ActionScene.Ship.GetComponent<Gunship>(), Warfare.WeaponType.Pounder_Standard, 1e6f, 1f);
+            Engine.Run(14f);
 
             Assert.Contains(laid[0], new[] { "Plains", "Ridge", "Canyon" });
             Assert.Equal("Squadron", laid[1]);
@@ -45,7 +52,7 @@ namespace Game.Tests
             }
             // The least-used option goes first: a new boss each time, Ridge and Canyon in turn.
             List<string> bosses = laid.Where(n => n.StartsWith("Boss")).ToList();
-            Assert.True(bosses.Count >= 2);
+            Assert.Equal(2, bosses.Count);
             Assert.Equal(bosses.Count, bosses.Distinct().Count());
             Assert.InRange(laid.Count(n => n == "Ridge") - laid.Count(n => n == "Canyon"), -1, 1);
             Assert.Equal(Enumerable.Range(1, milestones.Count), milestones);
