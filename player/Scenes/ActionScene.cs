@@ -17,6 +17,7 @@ namespace Player
     /// the Director's prefabs SectorPoolerPrefab (LevelData; its enemySquadDatabase and bossRecord wait for
     /// the enemies) and FxPoolerPrefab (AddFx adds an effect to its pool), and the panels HUD switches:
     /// PauseScreen, OptionsScreen, TipsScreen (inactive; TipsScreen on UIRoot shows a tip in it) and PauseButton.
+    /// On a new run, TipsScreenReverse (UIRoot/Tips) shows that tip again and turns off Root/TransitionCamera.
     /// </summary>
     public static partial class ActionScene
     {
@@ -266,6 +267,15 @@ namespace Player
             tips.tipsScreen = TipsScreen;
             MenuScene.Fade(TipsScreen, 0.5f, 0f, 1f);
             tips.tipLabel = MenuScene.Label(TipsScreen, "Tip", null);
+            // On a new run, TipsScreenReverse shows that tip again as this scene loads, fades it out and
+            // turns the transition camera off.
+            GameObject reversed = MenuScene.Child(UIRoot, "Tips");
+            TipsScreenReverse reverse = reversed.AddComponent<TipsScreenReverse>();
+            reverse.tipsScreen = MenuScene.Child(reversed, "TipsReversePanel", false);
+            MenuScene.Fade(reverse.tipsScreen, 0.5f, 1f, 0f).onFinished.Add(MenuScene.Call(reverse, "OnTweenEnd"));
+            reverse.tipLabel = MenuScene.Label(reverse.tipsScreen, "TipAgain", null);
+            reverse.transitionCamera = MenuScene.Child(Root, "TransitionCamera", false);
+            reverse.transitionCamera.AddComponent<Camera>();
             Wire(hud);
             Tween<TweenAlpha>(hud.rewards, hud, "OnTweenEndRewards");
             Tween<TweenScale>(hud.rewards, null, null);

@@ -1,7 +1,7 @@
 // The menu scene "MainMenu", as the editor scene held it. Two roots: the scene root "Menu" (cameras,
 // Quality) and the UI root named as SceneLoader.menuUI says (destroyed when a run launches). Under the UI
 // root: the click blocker, the resource bar, the main panel (MainMenu with the gunner Animator, the start
-// button, the buttons that open the screens), the launch panel, the dialogue windows, the tips, and the
+// button, the buttons that open the screens), the launch panel, the dialogue windows, and the
 // hangar, options and social screens (MenuHangar.cs, MenuScreens.cs). Shop, missions and sound are added by
 // BuildShop/BuildMissions/BuildSound, written in MenuShop.cs, MenuMissions.cs and MenuSound.cs.
 //
@@ -13,7 +13,7 @@
 //   Dialogue, Approval       DialogueWindow with yes/no ("DialogueYes"/"DialogueNo"), and with "ApprovalOk"
 //   Info                     InfoWindow; its tween's end calls InfoWindow.OnTweenEnd
 //   ShopOpener               HangarMenu.shopOpener: BuildShop adds the UIPlayTween(s) that open the shop to it
-//   TransitionCamera         the launch transition camera (TipsScreenReverse turns it off)
+//   TransitionCamera         the launch transition camera (the start button turns it on)
 // Helpers: Child, Label, Button, Toggle, Bar, Fade, Panel, OpenButton, BackButton, Call.
 // `click NAME` reaches a button by its object name, so names are unique across the scene.
 using System.Globalization;
@@ -49,7 +49,6 @@ namespace Player
             BuildMain();
             BuildLaunch();
             BuildWindows();
-            BuildTips();
             BuildHangar();
             BuildOptions();
             BuildSocial();
@@ -149,17 +148,6 @@ namespace Player
             w.AddComponent<NguiTweenResetter>().tweens = new[] { w.GetComponent<UITweener>() };
             Label(w, "TextLabel", null);
             return w.AddComponent<T>();
-        }
-
-        /// <summary>TipsScreenReverse shows the tip that TipsScreen (action scene) showed again, after a new run.</summary>
-        static void BuildTips()
-        {
-            GameObject tips = Child(UIRoot, "Tips");
-            TipsScreenReverse reverse = tips.AddComponent<TipsScreenReverse>();
-            reverse.tipsScreen = Child(tips, "TipsReversePanel", false);
-            Fade(reverse.tipsScreen, 0.5f, 1f, 0f).onFinished.Add(Call(reverse, "OnTweenEnd"));
-            reverse.tipLabel = Label(reverse.tipsScreen, "TipAgain", null);
-            reverse.transitionCamera = TransitionCamera;
         }
 
         // ---- helpers ----
