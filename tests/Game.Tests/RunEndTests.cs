@@ -154,7 +154,7 @@ namespace Game.Tests
             Assert.Equal(Player.SceneNames.Action, Application.loadedLevelName);
             Assert.Null(GameObject.Find("ResultsPanel"));
             Assert.Equal(2, keeper.NumberOfRuns);
-            Assert.Equal(UIUtility.NguiLocalize("tip_" + keeper.LastTipShown), Object.FindObjectOfType<TipsScreenReverse>().tipLabel.text);
+            Assert.Equal(UIUtility.NguiLocalize("tip_" + keeper.LastTipShown), Find<TipsScreenReverse>().tipLabel.text);
         }
     }
 }
