@@ -299,16 +299,16 @@ public class Architect {
 					if( conditionType.loop.type == SectorTypes.ConditionalOrderType.REPEAT ) {
 						int iter = 0;
 						// REPEAT parameter is a total pass count; with 3, the counter climbs 0
-						// then 1, and at 2 the loop is marked fulfilled so the fourth END exits. A
-						// value of zero or below exits at once.
+						// then 1, and at 2 the third END exits. A value of zero or below exits at
+						// once.
 						if( int.TryParse( conditionType.loop.parameter, out iter )) {
 							if( iter == 0 || iter < 0) {
 								activeConditions.RemoveAt( i );
 								return true;
 							} else {
 								if( conditionType.loopCounter == iter - 1 ) {
-									conditionType.fulfilled = true;
-									roadBlockIndex = conditionType.loop.start;
+									activeConditions.RemoveAt( i );
+									return true;
 								} else if( conditionType.loopCounter < iter - 1 ) {
 									conditionType.loopCounter++;
 									roadBlockIndex = conditionType.loop.start;
