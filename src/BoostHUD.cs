@@ -91,7 +91,7 @@ public class BoostHUD : BaseHUD {
 
   /// <summary>
   /// Slots are freed here as well because a level can end with boosts still shown; nofActiveBoosts
-  /// is not reset here.
+  /// is reset with them.
   /// </summary>
   protected override void InitializeStartValues() {
     magnet.gameObject.SetActive(false);
@@ -100,6 +100,7 @@ public class BoostHUD : BaseHUD {
     for (int i = 0; i < placeholders.Count; i++) {
       placeholders[i].Occupied = false;
     }
+    nofActiveBoosts = 0;
   }
 
   protected override void RegisterLevelEventHandlers() {
