@@ -65,6 +65,7 @@ public class BoostSoundHandler : MonoBehaviour {
 		if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 			SoundSystem.Instance.SoundManager.PlaySound("Magnet_Stop", 1f);
 		}
+		this.magnetStartId = string.Empty;
 		if (this.magnetLoopId != string.Empty) {
 			if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 				SoundSystem.Instance.SoundManager.StopSoundLoop(this.magnetLoopId);
@@ -93,6 +94,7 @@ public class BoostSoundHandler : MonoBehaviour {
 		if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 			SoundSystem.Instance.SoundManager.PlaySound("WP_End", 1f);
 		}
+		this.weaponPotencyStartId = string.Empty;
 		if (this.weaponPotencyLoopId != string.Empty) {
 			if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 				SoundSystem.Instance.SoundManager.StopSoundLoop(this.weaponPotencyLoopId);
@@ -115,8 +117,8 @@ public class BoostSoundHandler : MonoBehaviour {
 	/// </summary>
 	private void OnMagnetStartSoundStopped(string id) {
 		if (id == this.magnetStartId) {
-			// The loop starts even if the boost already ended during the start sound, since the
-			// end handler only stops an existing loop id.
+			// If the boost already ended during the start sound, the end handler cleared the start
+			// id, so this callback no longer matches and the loop does not start.
 			if (this.magnetLoopId == string.Empty && SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 				this.magnetLoopId = SoundSystem.Instance.SoundManager.StartSoundLoop("Magnet_Loop");
 			}
@@ -153,6 +155,7 @@ public class BoostSoundHandler : MonoBehaviour {
 		if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 			SoundSystem.Instance.SoundManager.PlaySound("TwoX_End", 1f);
 		}
+		this.twoXStartId = string.Empty;
 		if (this.scoreMultiplierLoopId != string.Empty) {
 			if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null) {
 				SoundSystem.Instance.SoundManager.StopSoundLoop(this.scoreMultiplierLoopId);
