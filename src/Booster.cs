@@ -110,12 +110,15 @@ public class Booster
 		case Boost.BoostType.Score_Multiplier:
 			PlayerProgressionKeeper.Instance.CollectedScoreMultiplier += 1;
 
-			// PlayerProgressionKeeper is notified only when the Start event has a subscriber. With
-			// no listener, the score multiplier is never applied, yet the timer still runs.
-			if (lastScoreMultiplierTimer == null && OnScoreMultiplierBoostStart != null)
+			// PlayerProgressionKeeper is notified once per run of the boost, whether or not the
+			// Start event has a subscriber.
+			if (lastScoreMultiplierTimer == null)
 			{
 				PlayerProgressionKeeper.Instance.OnScoreMultiplierBoostStart(boost.Enhancement);
-				OnScoreMultiplierBoostStart(boost.Enhancement);
+				if (OnScoreMultiplierBoostStart != null)
+				{
+					OnScoreMultiplierBoostStart(boost.Enhancement);
+				}
 			}
 			
 			scoreMultiplierOn = true;
@@ -377,14 +380,14 @@ public class Booster
 	}
 
 	/// <summary>
-	/// As on start, the progression keeper is told only when an End listener exists, which keeps
-	/// apply and remove paired.
+	/// As on start, the progression keeper is told whether or not an End listener exists, which
+	/// keeps apply and remove paired.
 	/// </summary>
 	private void SignalScoreMultiplierBoostEnd()
 	{
+		PlayerProgressionKeeper.Instance.OnScoreMultiplierBoostEnd(lastScoreMultiplierEnhancement);
 		if (OnScoreMultiplierBoostEnd != null)
 		{			
-			PlayerProgressionKeeper.Instance.OnScoreMultiplierBoostEnd(lastScoreMultiplierEnhancement);
 			OnScoreMultiplierBoostEnd(lastScoreMultiplierEnhancement);
 		}
 		
