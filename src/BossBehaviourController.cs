@@ -134,6 +134,11 @@ public class BossBehaviourController : MonoBehaviour
 		LevelCreationEventManager.OnFieldReset -= OnFieldReset;
 	}
 
+	void OnDestroy ()
+	{
+		GridAIMovement.OnPlayerMoved -= OnPlayerMoved;
+	}
+
     public void Initialize(int level)
 	{
 		boss.Initialize (level);
@@ -154,6 +159,7 @@ public class BossBehaviourController : MonoBehaviour
 
 		Transform playerTransform;
 		playerPosition = TargettingManager.Instance.GetPlayer(out playerTransform).gameObject.transform;
+		GridAIMovement.OnPlayerMoved -= OnPlayerMoved;
 		GridAIMovement.OnPlayerMoved += OnPlayerMoved;
 
 		LayerMaskUtils.LayerMaskPack groundMask = new LayerMaskUtils.LayerMaskPack();
