@@ -157,9 +157,8 @@ public class ConstraintAndSmoothedLookRotationForBosses : MonoBehaviour
 			Vector3 targetRotation = tTransform.localRotation.ToEuler();
 
 			float angleX = targetRotation.x;
-			// Yaw is negated before clamping, so the horizontal limit is tested on the mirrored
-			// angle.
-			float angleY = -targetRotation.y;
+			// Yaw is tested against the horizontal limit in the same 0 to 360 range as pitch.
+			float angleY = targetRotation.y;
 			
 			float XConstrainTarget = 0f;
 			float YConstrainTarget = 0f;
@@ -213,7 +212,7 @@ public class ConstraintAndSmoothedLookRotationForBosses : MonoBehaviour
 				Quaternion cRotation = tTransform.localRotation;
 				Vector3 cEuler = cRotation.ToEuler();
 				
-				// The clamped Y is written back without undoing the negation made above.
+				// The clamped Y is written back in the same range it was tested in.
 				cEuler.y = YConstrainTarget;
 				
 				cRotation = cEuler.ToQuaternion();
