@@ -25,7 +25,7 @@ public class Corruptor : Boss
         regeneratesShield = true;
         // Regeneration gains 5 per level above 1.
         shieldRegenerationRate = vitals.shieldRegenerationRateBase + ((level - 1) * 5);
-        shieldRegenerationDelay = vitals.hitpointRegenerationDelayBase;
+        shieldRegenerationDelay = vitals.shieldRegenerationDelayBase;
 
         bossLevel = level;
 
