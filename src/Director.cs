@@ -448,7 +448,7 @@ public class Director : MonoBehaviour
 
                 // parameters[0] is the lerp time as an integer and parameters[1] is the speed as a
                 // float. A missing or unparsable value drops the trigger without any error.
-                if (parameters != null && parameters.Length > 1 && int.TryParse(parameters[0], out lerpTime) && float.TryParse(parameters[1], out speed))
+                if (parameters != null && parameters.Length > 1 && int.TryParse(parameters[0], out lerpTime) && float.TryParse(parameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out speed))
                 {
                     GamePlayEventManager.TriggerChangeFlightSpeed(lerpTime, speed);
                 }
