@@ -61,6 +61,11 @@ public class DynamicSettingHandler : MonoBehaviour
 
     void Update()
     {
+        if (this.thisCamera != null)
+        {
+            UpdateFov();
+        }
+
         if (inTransition)
         {
             UpdateTransition();
@@ -70,7 +75,7 @@ public class DynamicSettingHandler : MonoBehaviour
     void UpdateFov ()
     {
         // Each frame the FOV moves by step times deltaTime and is clamped so it cannot pass the
-        // target in either direction. Update never calls this method.
+        // target in either direction. Update calls this method every frame when a camera is set.
         if (currentFov != targetFov && fovChangeStep != 0.0f) {
             float step = fovChangeStep * Time.deltaTime;
             currentFov += step;

@@ -68,6 +68,9 @@ namespace Game.Tests
             Assert.True(launched);
             Assert.Equal(45, PlayerProgressionKeeper.Instance.Score.R3);
             Assert.Null(GameObject.Find("headstartButton"));
+            // The headstart widens the camera to 75 over 2 s.
+            Engine.Run(2.1f);
+            Assert.Equal(75f, Camera.main.fieldOfView);
         }
 
         [Fact]
