@@ -37,6 +37,7 @@ public class EnemyBehaviourController : MonoBehaviour
 	public EnemyBehaviourPack[] enemyBehaviourPack;
 	private EnemyBehaviourPack currentBehaviourPack;
 	private int behaviourStage;
+	private int behaviourGeneration;
 
 	void OnEnable()
 	{
@@ -72,6 +73,7 @@ public class EnemyBehaviourController : MonoBehaviour
 		
 		// Starts at -1 so the first BehaviourReceiver call advances to stage 0.
 		behaviourStage = -1;
+		behaviourGeneration++;
 		BehaviourReceiver(string.Empty);
 	}
 
@@ -105,11 +107,13 @@ public class EnemyBehaviourController : MonoBehaviour
 		weaponController.Use(behaviour.usesWeapon, behaviour.alternateFiringScheme);
 		// Each stage schedules the next, so the chain continues only through these timers at level
 		// scope.
-		TimerUtility.Instance.RegisterTimer(behaviour.behaviourDuration, CountdownScope.Level, s => BehaviourReceiver(s));
+		int generation = behaviourGeneration;
+		TimerUtility.Instance.RegisterTimer(behaviour.behaviourDuration, CountdownScope.Level, s => { if (generation == behaviourGeneration) BehaviourReceiver(s); });
 	}
 	
 	void DeInitialize()
 	{
+		behaviourGeneration++;
 		weaponController.DeInitialize();
 		targettingSystem.DeInitialize();
 	}
