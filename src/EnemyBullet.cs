@@ -145,7 +145,7 @@ public class EnemyBullet : PoolableObject
             if(blastGO != null)
             {
                 blastGO.transform.parent = hitParent;
-                Vector3 destructionPos = hitParent.InverseTransformDirection(deathPoint);
+                Vector3 destructionPos = deathPoint;
                 blastGO.transform.position = destructionPos;
                 deathOnImpact = false;
                 blastGO.SetActive(true);
@@ -154,6 +154,7 @@ public class EnemyBullet : PoolableObject
         // Cleared on every death so a reused bullet does not carry an old hit point.
         deathPoint = Vector3.zero;
         hitParent = null;
+        deathOnImpact = false;
     }
 
 
