@@ -22,6 +22,7 @@ public class EnemyDeathAnimations : MonoBehaviour
 	private Enemy enemyEntity;
 	private ConfigurableJoint joint;
 	private bool exploding;
+	private int initialExplosionStage;
 
 	private GameObject uGameObject;
 	private Collider uCollider;
@@ -34,6 +35,7 @@ public class EnemyDeathAnimations : MonoBehaviour
 		uRigidbody = rigidbody;
 		enemyEntity = uGameObject.GetComponent<Enemy>();
 		joint = uGameObject.GetComponent<ConfigurableJoint>();
+		initialExplosionStage = handledExplosionStage;
 
 	}
 
@@ -42,6 +44,7 @@ public class EnemyDeathAnimations : MonoBehaviour
 		// Pooled enemies come back after their visual child was hidden on death, so it is shown
 		// again on each enable.
 		visualChild.gameObject.SetActive(true);
+		handledExplosionStage = initialExplosionStage;
 		WarfareEventManager.OnEnemyDying += OnEnemyDying;
 		WarfareEventManager.OnEnemyKilled += OnEnemyKilled;
 	}
@@ -107,7 +110,7 @@ public class EnemyDeathAnimations : MonoBehaviour
 			objShatter = WeaponFxManager.Instance.GetNextFreeOf(shatterGroupPrefab, out shatterPO);
 			
 			// If either pooled object is unavailable, nothing plays and exploding stays false, so
-			// the next stage is never signalled.
+			// the next stage is signalled at once.
 			if(objExp != null && objShatter != null)
 			{
 				objExp.SetActive(true);
@@ -138,6 +141,10 @@ public class EnemyDeathAnimations : MonoBehaviour
 						rb.AddExplosionForce(explosionPower, entityPosition, colliderWidth);
 					}
 				}
+			}
+			else
+			{
+				SignalNextStage(string.Empty);
 			}
 		}
 	}
