@@ -618,8 +618,9 @@ public class EnemyGatling : EnemyCDWBase
         }
         if (barrelMouth != null)
         {
-            foreach (Transform t in barrelMouth)
+            for (int i = barrelMouth.childCount - 1; i >= 0; i--)
             {
+                Transform t = barrelMouth.GetChild(i);
                 if (t.GetComponent<PoolableObject>() != null)
                 {
                     t.parent = null;
@@ -633,6 +634,7 @@ public class EnemyGatling : EnemyCDWBase
     protected override void StopEngagement()
     {
         weaponOnline = false;
+        cDWState = ContinousDamageWeaponStates.INACTIVE;
         FireAnimation(false);
         if (damagingTarget)
         {
