@@ -350,6 +350,7 @@ public class EnemyGenerator : MonoBehaviour
 		}
 		
 		enemyQueue = new Queue<EnemyParameters>();
+		Queue<EnemyParameters> stepQueue = enemyQueue;
 		
 		for (int c = 0; c < squadStep.stepData.Count; c++)
 		{
@@ -358,7 +359,7 @@ public class EnemyGenerator : MonoBehaviour
 			if (param.creationTimeOffset > 0)
 			{
 				enemyQueue.Enqueue(param);
-				TimerUtility.Instance.RegisterTimer(param.creationTimeOffset, CountdownScope.Level, delegate(string s) {LateGeneration(s);});
+				TimerUtility.Instance.RegisterTimer(param.creationTimeOffset, CountdownScope.Level, delegate(string s) { if (stepQueue.Count > 0) { stepQueue.Dequeue(); CreateEnemy(param); } });
 			}
 			else
 			{
