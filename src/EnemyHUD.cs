@@ -47,6 +47,7 @@ public class EnemyHUD : BaseHUD
 		{
 			Enemy enemy = entity as Enemy;
 			enemyHUD.SetActive(true);
+			bossHUD.SetActive(false);
 			hitpointProgress.sliderValue = hitpointPercentage;
 			shieldProgress.sliderValue = hasShield ? shieldPercentage : 0.0f;
 			// Hides any blast left playing from the previous kill so it does not show over the new
