@@ -227,9 +227,8 @@ public class EnemyImpactHandler : MonoBehaviour
 
     void SignalNextDyingStage(string timer)
     {
-        // The next stage is always 1 here, unlike the collision paths which use handledDyingStage
-        // + 1.
-        enemyEntity.NextDyingStage(1);
+        // The next stage is handledDyingStage + 1, as in the collision paths.
+        enemyEntity.NextDyingStage(handledDyingStage + 1);
     }
 
     IEnumerator ReleaseJoint()
