@@ -456,6 +456,14 @@ public class EnemyLaser : EnemyCDWBase
             WarfareEventManager.TriggerGameEntityEndContinuousDamage(targetWarfareEntity, parentWarfareEntity, Warfare.WeaponType.Laser, laserDamage, laserDamageRate);
             damagingTarget = false;
         }
+        if (laserLoopSoundId != string.Empty)
+        {
+            if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null)
+            {
+                SoundSystem.Instance.SoundManager.StopLoopingPosition(laserLoopSoundId);
+            }
+            laserLoopSoundId = string.Empty;
+        }
         // The beam object was created by this turret, so it is destroyed here rather than returned
         // to a pool.
         if (laserRay != null)
