@@ -83,7 +83,10 @@ public class EnemyPWBase : EnemyWeaponBase {
     private void FirePounder()
     {
         if (!isFiring)
+        {
+            isFiring = true;
             TimerUtility.Instance.RegisterTimer(0, CountdownScope.Level, (s) => TurretPhysicalFireWarning(s), null);
+        }
     }
 
     /// <summary>
@@ -96,8 +99,8 @@ public class EnemyPWBase : EnemyWeaponBase {
         {
             FireWarning();
             TimerUtility.Instance.RegisterTimer(warningDuration, CountdownScope.Level, (k) => TurretPhysicalBuildup(k), null);
-            // Set only after the timer is registered, so several zero-delay timers can queue
-            // before the first one runs; each still starts a full chain.
+            // Already set by FirePounder before the zero-delay timer is registered, so only one
+            // chain starts.
             isFiring = true;
         }
     }
