@@ -19,8 +19,9 @@ public class EnemyPounder : EnemyPWBase {
     {
         if (barrelMouth != null)
         {
-            foreach (Transform t in barrelMouth)
+            for (int i = barrelMouth.childCount - 1; i >= 0; i--)
             {
+                Transform t = barrelMouth.GetChild(i);
                 if (t.GetComponent<PoolableObject>() != null)
                     t.parent = null;
             }
