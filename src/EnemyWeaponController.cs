@@ -675,14 +675,18 @@ public class EnemyWeaponController : MonoBehaviour
                             tempP.DeActivate();
                         }
 
-                        // This check sits inside the per-weapon loop, so it runs once for every
-                        // weapon in the list. With Gatling2 that is twice, and each run calls
-                        // AlternateWeaponControl again and registers another 0.1 s timer.
-                        if (alternateFiring && doubleGatling1 != null && doubleGatling2 != null)
+                        // This check sits inside the per-weapon loop but acts only on the last
+                        // weapon in the list, so alternation starts once per call, after every
+                        // gatling in the list has been started.
+                        if (alternateFiring && i == weaponList.Count - 1 && doubleGatling1 != null && doubleGatling2 != null)
                         {
                             doubleGatling2.DeActivate();
 
                             doubleGatling1.Initialize();
+
+                            gatling1Enabled = false;
+
+                            gatling2Enabled = false;
 
                             gatlingAlternate = true;
 
@@ -711,10 +715,14 @@ public class EnemyWeaponController : MonoBehaviour
 
                         // Unlike the gatling branch, doubleLaser1 is not started here. It relies
                         // on the Initialize call above, which ran for it as it passed through the
-                        // list.
-                        if (alternateFiring && doubleLaser1 != null && doubleLaser2 != null)
+                        // list. As with the gatling, alternation starts once, at the last weapon.
+                        if (alternateFiring && i == weaponList.Count - 1 && doubleLaser1 != null && doubleLaser2 != null)
                         {
                             doubleLaser2.DeActivate();
+
+                            laser1Enabled = false;
+
+                            laser2Enabled = false;
 
                             laserAlternate = true;
 
