@@ -74,6 +74,8 @@ public class GatlingGun : MonoBehaviour
 
 	float bossDamageMultiplier;
 	bool isShootingBoss;
+	float rayBossDamageMultiplier;
+	bool rayHitBoss;
 
 	bool isOffline;
 
@@ -186,6 +188,8 @@ public class GatlingGun : MonoBehaviour
 		layerMaskPack.Invert();
 		layerMaskInt = layerMaskPack.Value();
 
+		gatlingCanShoot = true;
+		overheatLevel = 0f;
 		gatlingState = GatlingState.INACTIVE;
 		prevGatlingState = gatlingState;
 		// Default tracer length when nothing is hit: the distance of the look target along the
@@ -510,6 +514,8 @@ public class GatlingGun : MonoBehaviour
 								// The damage in effect now is recorded so the later end event
 								// matches this start.
 								gatlingDamageTemp = gatlingDamage;
+								isShootingBoss = rayHitBoss;
+								bossDamageMultiplier = rayBossDamageMultiplier;
 								if (isShootingBoss)
 								{
 									bossDamageReceiver.BossDamageStart(targetWarfareEntity, parentWarfareEntity, WeaponType.Gatling_Normal, gatlingDamage * bossDamageMultiplier, gatlingDamageRate);
@@ -536,6 +542,8 @@ public class GatlingGun : MonoBehaviour
 						if (targetWarfareEntity != null)
 						{
 							gatlingDamageTemp = gatlingDamage;
+							isShootingBoss = rayHitBoss;
+							bossDamageMultiplier = rayBossDamageMultiplier;
 							if (isShootingBoss)
 							{
 								bossDamageReceiver.BossDamageStart(targetWarfareEntity, parentWarfareEntity, WeaponType.Gatling_Normal, gatlingDamage * bossDamageMultiplier, gatlingDamageRate);
@@ -602,6 +610,7 @@ public class GatlingGun : MonoBehaviour
 
 	GameObject CastTheRay()
 	{
+		rayHitBoss = false;
 		Vector3 mountedVector = barrelMouth.transform.position;
 		// The direction is the reverse of the vector from the barrel mouth to the base, so the ray
 		// runs out along the barrel axis. The -50 factor only scales that direction.
@@ -617,15 +626,15 @@ public class GatlingGun : MonoBehaviour
 				tracerDistance = hit.distance;
 
 				// Boss colliders count only when the current boss receiver accepts the part; the
-				// part also sets bossDamageMultiplier. A rejected part returns null and stops
-				// damage.
+				// part's multiplier is kept for the next damage start. A rejected part returns null
+				// and stops damage.
 				if (hit.collider.gameObject.layer == 22) // Boss Layer
 				{
 					if (bossDamageReceiver != null)
 					{
-						if (bossDamageReceiver.CheckDamageReceiver(hit.collider.gameObject, out bossDamageMultiplier))
+						if (bossDamageReceiver.CheckDamageReceiver(hit.collider.gameObject, out rayBossDamageMultiplier))
 						{
-							isShootingBoss = true;
+							rayHitBoss = true;
 							// The receiver's object is returned instead of the hit part, so moving
 							// across parts of one boss keeps the same stream.
 							return bossDamageReceiver.gameObject;
