@@ -31,6 +31,8 @@ public class GunSoundHandler : MonoBehaviour
     private float overheatlevel;
 
     private SoundManager soundManager;
+    // true once Start has cached the sound manager
+    private bool started;
     private float gatlingPitch = 1;
 
 
@@ -59,6 +61,11 @@ public class GunSoundHandler : MonoBehaviour
         Booster.Instance.OnWeaponPotencyBoostEnd += OnWeaponPotencyBoostEnd;
         // Death Event, just to stop the looping sound when the player gets killed instead of getting overheated 
         WarfareEventManager.OnPlayerKilled += OnPlayerKilled;
+        // Start runs only once, so a re-enabled component caches the sound manager again here
+        if (started)
+        {
+            soundManager = SoundSystem.Instance.SoundManager;
+        }
     }
 
     private void Start()
@@ -66,6 +73,7 @@ public class GunSoundHandler : MonoBehaviour
         // Cached in Start, so events arriving between OnEnable and Start find it null and play
         // nothing.
         soundManager = SoundSystem.Instance.SoundManager;
+        started = true;
     }
 
     private void OnPlayerKilled(WarfareEntity entity, Warfare.CauseOfDeath cod, WarfareEntity attacker, Warfare.WeaponType weapon, System.Collections.Generic.Dictionary<WarfareEntity, float> attackers)
@@ -92,7 +100,7 @@ public class GunSoundHandler : MonoBehaviour
         Booster.Instance.OnWeaponPotencyBoostStart -= OnWeaponPotencyBoostStart;
         Booster.Instance.OnWeaponPotencyBoostEnd -= OnWeaponPotencyBoostEnd;
         WarfareEventManager.OnPlayerKilled -= OnPlayerKilled;
-        // Dropping the reference makes every handler skip sound calls until Start runs again.
+        // Dropping the reference makes every handler skip sound calls until the component is enabled again.
         soundManager = null;
     }
     private void OnWeaponPotencyBoostEnd(float enhancement)
