@@ -24,9 +24,6 @@ public class Gunship : WarfareEntity {
 	/// </summary>
 	protected override void Awake() {
 		base.Awake();
-		// Subscribed in Awake but removed in OnDisable, so after a disable and re-enable revive
-		// events are no longer received.
-		GameManager.OnPlayerRevived += OnPlayerRevived;
 		type = Warfare.EntityType.Player;
 
 		progressionKeeper = PlayerProgressionKeeper.Instance;
@@ -53,6 +50,7 @@ public class Gunship : WarfareEntity {
 		SetupVitals();
 
 		Booster.Instance.OnHullRepairBoost += OnHullRepairBoost;
+		GameManager.OnPlayerRevived += OnPlayerRevived;
 	}
 
 	protected override void OnDisable() {
