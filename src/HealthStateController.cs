@@ -104,9 +104,10 @@ public class HealthStateController : MonoBehaviour
     {
         if (revived)
         {
-            // Health state is kept, so the next check shows visuals only if the state has changed
-            // since death.
+            // Health state is reset, so the next check shows the visuals that match the current
+            // health.
             alive = true;
+            healthState = Warfare.HealthState.Healthy;
             Deactivate (woundedVisual);
             Deactivate (nearDeathVisual);
         }
