@@ -400,7 +400,7 @@ public class LanveRenLevelUtility
                 // relative to the root.
                 blockParent.transform.localPosition = new Vector3(position.x, position.y, position.z + blockCount * 200);
                 // Sector previews are always built without collectibles.
-                RoadBlockType(block, blockParent.transform, false);
+                RoadBlockType(block, blockParent.transform, true);
                 blockCount++;
             }
             
