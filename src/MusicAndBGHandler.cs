@@ -375,6 +375,8 @@ public class MusicAndBgHandler : MonoBehaviour {
                 // The loop is scheduled for the exact DSP time when the intro ends, giving a
                 // gapless hand-off.
                 double loopTime = AudioSettings.dspTime + musicLoop.length;
+                this.sampleTime = 0;
+                this.currentLoop = this.musicKey;
                 this.PlayMusicLoop(this.musicKey, loopTime);
             }
         }
