@@ -25,6 +25,17 @@ public class NguiCustomEnableOther : MonoBehaviour
         if (target == null)
         {
             target = GameObject.Find(name);
+            if (target == null)
+            {
+                foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+                {
+                    if (go.name == name)
+                    {
+                        target = go;
+                        break;
+                    }
+                }
+            }
         }
         if (target != null)
         {

@@ -30,6 +30,9 @@ namespace UnityEngine
 
         internal static void Clear() { registered.Clear(); }
 
+        /// <summary>Every loaded object of the type, inactive ones and assets included.</summary>
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindObjects(type, false, true); }
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
