@@ -52,18 +52,24 @@ public class PathNode {
 public class PathNodeComparer : Comparer<PathNode> {
 
     /// <summary>
-    /// Same position compares as 0, otherwise never 0. Ties in cost return -1 both ways, so sorted
-    /// sets keep equal-cost nodes at different cells apart.
+    /// Same position compares as 0, otherwise never 0. Ties in cost are ordered by x, then y, then
+    /// z, so sorted sets keep equal-cost nodes at different cells apart.
     /// </summary>
     public override int Compare(PathNode a, PathNode b) {
         if (a.Position == b.Position) {
             return 0;
         }
 
-        if (a.Cost <= b.Cost) {
-            return -1;
+        if (a.Cost != b.Cost) {
+            return a.Cost.CompareTo(b.Cost);
         }
-        return 1;
+        if (a.Position.x != b.Position.x) {
+            return a.Position.x.CompareTo(b.Position.x);
+        }
+        if (a.Position.y != b.Position.y) {
+            return a.Position.y.CompareTo(b.Position.y);
+        }
+        return a.Position.z.CompareTo(b.Position.z);
     }
 }
 
