@@ -31,7 +31,7 @@ public class PlayerCollisionHandler : MonoBehaviour
     /// </summary>
     void OnCollisionEnter(Collision collisionInfo)
     {
-        if (Time.time > 1.0f) //Timer to prevent collision responses circa level start
+        if (Time.timeSinceLevelLoad > 1.0f) //Timer to prevent collision responses circa level start
         {
             if (!collisionInfo.collider.gameObject.CompareTag("Collect") && !collisionInfo.collider.gameObject.CompareTag("EnemyBullet"))
             {

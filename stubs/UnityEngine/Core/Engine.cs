@@ -128,6 +128,7 @@ namespace UnityEngine
                 }
                 loadedLevel = s.index;
                 loadedLevelName = s.name;
+                Time.levelLoadNow = Time.now;
                 Build(s.build);
             }
             finally { loading = false; }
@@ -323,12 +324,12 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        internal static Object[] FindObjects(Type type, bool firstOnly)
+        internal static Object[] FindObjects(Type type, bool firstOnly, bool inactiveToo = false)
         {
             List<Object> found = new List<Object>();
             foreach (GameObject g in objects.ToArray())
             {
-                if (!Live(g)) continue;
+                if (inactiveToo ? g.destroyed : !Live(g)) continue;
                 if (type.IsInstanceOfType(g)) found.Add(g);
                 else
                 {

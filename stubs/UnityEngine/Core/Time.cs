@@ -11,6 +11,7 @@ namespace UnityEngine
         internal static double now;           // scaled time at the start of this frame
         internal static double unscaledNow;
         internal static double fixedNow;      // scaled time the next FixedUpdate is due
+        internal static double levelLoadNow;  // scaled time the last level was loaded
         static float delta;
         static int frames;
         static float scale = 1f;
@@ -28,7 +29,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            now = unscaledNow = fixedNow = 0;
+            now = unscaledNow = fixedNow = levelLoadNow = 0;
             delta = 0f;
             frames = 0;
             scale = 1f;
@@ -37,6 +38,9 @@ namespace UnityEngine
 
         /// <summary>Scaled seconds since the first frame (which runs at 0).</summary>
         public static float time { get { return (float)now; } }
+
+        /// <summary>Scaled seconds since the last level was loaded.</summary>
+        public static float timeSinceLevelLoad { get { return (float)(now - levelLoadNow); } }
 
         /// <summary>Scaled seconds of this frame; fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : delta; } }
