@@ -70,6 +70,7 @@ public class PlayerDamageHandler : MonoBehaviour {
     private string immortalityID, blinkID;
     private CountdownTimer playerAfterImpactTimer;
     private CountdownTimer playerImpactVisualTimer;
+    private bool started;
 	
 	private void OnEnable(){
 		WarfareEventManager.OnPlayerDying += OnPlayerDying;
@@ -79,10 +80,15 @@ public class PlayerDamageHandler : MonoBehaviour {
         GamePlayEventManager.OnPlayerExplosionStart += OnPlayerExplosionStart;
         GamePlayEventManager.OnPlayerReviveSpeedUp += OnPlayerReviveSpeedUp;
         GamePlayEventManager.OnEndImmortality += OnEndImmortality;
+        if (started)
+        {
+            Start();
+        }
 	}
 
     private void Start()
     {
+        started = true;
         Transform player;
         playerEntity = tManager.GetPlayer(out player);
         // Level-scoped timer that re-enables the collision detector playerImpactDetectorDelay
@@ -235,6 +241,7 @@ public class PlayerDamageHandler : MonoBehaviour {
         }
         if (playerAfterImpactTimer != null)
         {
+            playerRevived = false;
             playerAfterImpactTimer.Obsolete = false;
             playerAfterImpactTimer.Remaining = playerImpactDetectorDelay;
             TimerUtility.Instance.RegisterTimer(playerAfterImpactTimer);
