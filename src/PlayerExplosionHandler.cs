@@ -58,9 +58,9 @@ public class PlayerExplosionHandler : MonoBehaviour
 
         GameObject ps = WeaponFxManager.Instance.GetNextFreeOf(initialExplosionEffectParticle);
         ps.particleSystem.Play();
-        // InverseTransformDirection ignores the anchor's position and scale, unlike
-        // InverseTransformPoint, and is applied before parenting to the moving anchor.
-        ps.transform.position = RoadMaster.Instance.MovingAnchorTransform.InverseTransformDirection(this.transform.position);
+        // InverseTransformPoint accounts for the anchor's position and scale, and the result is
+        // applied as local position after parenting to the moving anchor.
         ps.transform.parent = RoadMaster.Instance.MovingAnchorTransform;
+        ps.transform.localPosition = RoadMaster.Instance.MovingAnchorTransform.InverseTransformPoint(this.transform.position);
     }
 }
