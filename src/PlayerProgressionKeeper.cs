@@ -334,9 +334,9 @@ public class PlayerProgressionKeeper {
 				int costInBank = price - r1Collected;
 				int scoreToBeNulled = r1Collected;
 				r1Collected = 0;
-				// The UI event receives the amount removed as a positive value here, while AddToR1
-				// passes a negative delta for the same kind of change.
-				UIManager.TriggerR1AmountChanged(scoreToBeNulled);
+				// The UI event receives the amount removed as a negative delta, as AddToR1
+				// passes for the same kind of change.
+				UIManager.TriggerR1AmountChanged(-scoreToBeNulled);
 				AddToBankR1(-costInBank);
 				return true;
 			}
@@ -362,7 +362,7 @@ public class PlayerProgressionKeeper {
 				int costInBank = price - r3Collected;
 				int scoreToBeNulled = r3Collected;
 				r3Collected = 0;
-				UIManager.TriggerR3AmountChanged(scoreToBeNulled);
+				UIManager.TriggerR3AmountChanged(-scoreToBeNulled);
 				AddToBankR3(-costInBank);
 		        Umeng.GA.Use("12", 1, price);
 				return true;
