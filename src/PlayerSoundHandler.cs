@@ -302,9 +302,9 @@ public class PlayerSoundHandler : MonoBehaviour
         // Stop loops if there is one existing and the related object is intact
         // For example: at the end of level, player engine sound loop is playing. Sound is turned off with player death event.
         // onDissable event triggers after than one by one. Attempt stop a non-existing loop causes console exception 
-        if (windWooshId != string.Empty && soundSystem != null && soundSystem.IsOnline && soundSystem.SoundManager != null && soundSystem.SoundManager.IsPSS(windWooshId, out located))
+        if (windWooshId != string.Empty && soundSystem != null && soundSystem.IsOnline && soundSystem.SoundManager != null)
         {
-            soundSystem.SoundManager.StopLoopingPosition(windWooshId);
+            soundSystem.SoundManager.StopSoundLoop(windWooshId);
             windWooshId = string.Empty;
         }
 
@@ -384,23 +384,24 @@ public class PlayerSoundHandler : MonoBehaviour
         }
 
         // In every frame, the engine pitch and the wind woosh loop are updated
-        float tempSpeed = 0;
+        float tempSpeed = speed;
 
         if (firstUpdateDone && !this.destroyed)
         {
+            tempSpeed = RoadMaster.Instance.CurrentSpeed;
 
             if (playerEngineId != string.Empty && soundSystem != null && soundSystem.SoundManager != null)
             {
-                soundSystem.SoundManager.ChangeSoundLoopProperty(playerEngineId, true, SoundManager.SoundProperty.PITCH, 1);
+                soundSystem.SoundManager.ChangeSoundLoopProperty(playerEngineId, true, SoundManager.SoundProperty.PITCH, .5f + (tempSpeed - 120) / 100);
             }
             if (windWooshId != string.Empty && soundSystem != null && soundSystem.SoundManager != null)
             {
-                soundSystem.SoundManager.ChangeSoundLoopProperty(windWooshId, false, SoundManager.SoundProperty.VOLUME, .5f + (tempSpeed - 120) / 0f);
+                soundSystem.SoundManager.ChangeSoundLoopProperty(windWooshId, false, SoundManager.SoundProperty.VOLUME, .5f + (tempSpeed - 120) / (440 - 240));
                 soundSystem.SoundManager.ChangeSoundLoopProperty(windWooshId, false, SoundManager.SoundProperty.PITCH, .8f + (tempSpeed - 120) / (440 - 240));
             }
         }
-        // tempSpeed is always 0 here, so speed, and with it the fly-by offset, is always computed
-        // from 0.
+        // tempSpeed holds the current ship speed, so speed, and with it the fly-by offset, follows
+        // the ship.
         speed = tempSpeed;
     }
 
