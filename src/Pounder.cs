@@ -145,6 +145,9 @@ public class Pounder : MonoBehaviour {
 	/// restart for its scaled time to be right.
 	/// </summary>
 	void ResetStartValues() {
+		if(potent) {
+			weaponResetTime = weaponResetTimeBase;
+		}
 		potent = false;
 		salvoIndex = 0;
 		weaponResetTimeBase = weaponResetTime;
@@ -153,6 +156,12 @@ public class Pounder : MonoBehaviour {
 	void OnPlayerRevived(bool revived) {
 		if(revived) {
 			isDead = false;
+			if(currentFiringState == FiringState.CHARGING || currentFiringState == FiringState.FIRING) {
+				fireGunTimerId = null;
+				bulletAwayTimerId = null;
+				salvoIndex = 0;
+				currentFiringState = FiringState.IDLE;
+			}
 		}
 	}
 
