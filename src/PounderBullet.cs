@@ -25,6 +25,8 @@ public class PounderBullet : PoolableObject {
 	private Vector3 hitPosition;
 	private GameObject hitGObject;
 	private bool hitOnObject;
+	private float baseBulletDamage;
+	private bool baseDamageStored;
 
 	public bool Potent {
 		get {
@@ -59,9 +61,12 @@ public class PounderBullet : PoolableObject {
 		// The mask is inverted, so the ray hits every layer except the collect, resource and
 		// player layers named above.
 		layerMask = ~raw;
-		// Adds to the stored damage, so the enhancement builds up each time a pooled shell is
-		// initialized again.
-		bulletDamage += PlayerProgressionKeeper.Instance.Progression.PounderDamage.Enhancement;
+		// Damage is the base damage from the first initialization plus the current enhancement.
+		if (!baseDamageStored) {
+			baseBulletDamage = bulletDamage;
+			baseDamageStored = true;
+		}
+		bulletDamage = baseBulletDamage + PlayerProgressionKeeper.Instance.Progression.PounderDamage.Enhancement;
 		// With PounderDamage level 0 the limit is 0, so the shell collects nothing.
 		resourceCollectionLimit = PlayerProgressionKeeper.Instance.Progression.PounderDamage.Level * resourceCollectionPerLevel;
 		InitializeSuicideTimer ();

@@ -62,6 +62,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APooledPounderShellCarriesTheDamageUpgradeOnceEachTimeItIsFired()
+        {
+            StartRun();
+            PlayerProgressionKeeper.Instance.Progression.PounderDamage.Enhancement = 10f;
+            // The pool holds two shells, so the third shot reuses the first.
+            for (int shot = 0; shot < 3; shot++)
+            {
+                Player.Commands.Run("swipe up");
+                PounderBullet shell = null;
+                for (int frame = 0; shell == null && frame < 60; frame++)
+                {
+                    Engine.Run(Time.Step);
+                    shell = Find<PounderBullet>();
+                }
+                Assert.Equal(50f, shell.bulletDamage);
+                Engine.Run(2.5f);
+            }
+        }
+
+        [Fact]
         public void SectorTriggerBringsTheSquadStepByStepAndEachKillPaysItsYield()
         {
             StartRun();
