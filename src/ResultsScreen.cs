@@ -118,6 +118,7 @@ public class ResultsScreen : MonoBehaviour {
 		if (!isActive) {
 			// Both the input manager and ngui controllers require disabled UI elements to be active for some reason
 			resultsScreenGo.SetActive(false);
+			highScoreVisual.SetActive(false);
 		}
 	}
 	
