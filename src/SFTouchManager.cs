@@ -183,7 +183,11 @@ public class SFTouchManager : MonoBehaviour
                     case TouchPhase.Canceled:
                         if (fingerData[touch.fingerId] != null)
                         {
-                            // A cancelled touch is dropped without raising TriggerEndHold.
+                            // A cancelled touch ends its hold before being dropped.
+                            if (fingerData[touch.fingerId].holding)
+                            {
+                                ControlEventManager.TriggerEndHold(touch.fingerId);
+                            }
                             fingerData[touch.fingerId] = null;
                         }
                         break;
