@@ -66,7 +66,7 @@ public class ScoreHUD : BaseHUD {
 	private void OnScoreChanged(int change)
 	{
 		if(!PlayerProgressionKeeper.Instance.TutorialActive) {
-			if(leaderboardReady)
+			if(leaderboardReady && rival != null)
 				UpdateRivalVisual();
 
 			UpdateScoreBar();
