@@ -29,9 +29,10 @@ public class SetToCenteroid : MonoBehaviour
 
 	void Update () 
     {
-        // avgCount counts only non-null elements, so the sum is divided by elements used, not by
-        // total weight.
+        // avgCount counts only non-null elements; the sum is divided by the total weight of those
+        // elements.
         int avgCount = 0;
+        float totalWeight = 0.0f;
         Vector3 temp = Vector3.zero;
         float weight = 0.0f;
         int iter = 0;
@@ -70,12 +71,13 @@ public class SetToCenteroid : MonoBehaviour
                         weightMultiplier = yWeight;
                     }
                     temp += we.transform.position * weight * weightMultiplier * we.weight;
+                    totalWeight += weight * weightMultiplier * we.weight;
                     avgCount += 1;
                 }
             }
-            if (avgCount != 0)
+            if (totalWeight != 0.0f)
             {
-                temp /= avgCount;
+                temp /= totalWeight;
             }
 	    }
         transform.position = temp;	    
