@@ -31,6 +31,10 @@ public class SmoothDampLookRotation : MonoBehaviour
 			if(dampingFactor != 0f)
 			{
 				Quaternion calculatedAngle = Quaternion.LookRotation(target.position - transform.position);
+				if(transform.parent)
+				{
+					calculatedAngle = Quaternion.Inverse(transform.parent.rotation) * calculatedAngle;
+				}
 				Vector3 eulerCalculatedAngle = calculatedAngle.ToEuler();
 
 				// Records the raw yaw before any clamping.
