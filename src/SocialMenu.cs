@@ -48,6 +48,10 @@ public class SocialMenu : MonoBehaviour
 
         // Cache social networking reference
         socialNetworking = SocialNetworking.Instance;
+
+        // Register for login result and leaderboard received events
+        socialNetworking.OnFbLoginResult += OnFbLoginResult;
+        socialNetworking.OnFbLeaderboardReceived += OnFbLeaderboardReceived;
         
         // cache
         List<FbLeaderboardEntry> leaderboard = SocialNetworking.Instance.Leaderboard;
@@ -65,8 +69,8 @@ public class SocialMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// These handlers are only removed here; OnEnable never adds them, so the leaderboard and login
-    /// result only update if they are attached elsewhere.
+    /// These handlers are added in OnEnable and removed here, so the leaderboard and login result
+    /// only update while the menu is enabled.
     /// </summary>
     private void OnDisable()
     {
