@@ -32,7 +32,7 @@ public class SoundClipDatabase : MonoBehaviour {
 		}
 	}
 	
-	void OnDisable()
+	void OnDestroy()
 	{
 		// Walks backwards so RemoveAt never shifts entries that have not been visited yet.
 		for (int i = audioClipDatabase.Count - 1; i > - 1; i--) {
@@ -42,7 +42,7 @@ public class SoundClipDatabase : MonoBehaviour {
 			clip = null;
 			audioClipDatabase.RemoveAt(i);
 		}
-		// After disable, GetClip finds nothing and logs a miss, and GetHolderFromClipName throws
+		// After destroy, GetClip finds nothing and logs a miss, and GetHolderFromClipName throws
 		// because clipNameList is null.
 		audioClipDatabase = null;
 		idList = null;
