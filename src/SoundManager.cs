@@ -311,7 +311,13 @@ public class SoundManager : MonoBehaviour
             // switches to MENU.
             for (int i = soundChannels.Length - 1; i > -1; i--)
             {
+                soundChannels[i].loop = false;
                 soundChannels[i].Stop();
+            }
+
+            if (pausedChannels != null)
+            {
+                pausedChannels.Clear();
             }
 
             currentScope = SoundScope.MENU;
@@ -795,8 +801,8 @@ public class SoundManager : MonoBehaviour
         else if (distance > soundAttenuationStartDistance && distance < soundAttenuationStartDistance + soundAttenuationSize)
         {
             // Example: with a start distance of 10, a size of 20 and a distance of 20, the volume
-            // is 1 - 10/30 = 0.667. Note that the divisor is start + size, not size alone.
-            volume = 1f - ((distance - soundAttenuationStartDistance) / (soundAttenuationStartDistance + soundAttenuationSize));
+            // is 1 - 10/20 = 0.5. Note that the divisor is the size alone.
+            volume = 1f - ((distance - soundAttenuationStartDistance) / soundAttenuationSize);
         }
         else if (distance > (soundAttenuationStartDistance + soundAttenuationSize))
         {
@@ -1388,11 +1394,11 @@ public class SoundManager : MonoBehaviour
 
             source.clip = clip;
 
-            // The extra vol factor applies only to the first frame. channelVolumes stores the
-            // level without it, and UpdateChannelVolumes writes that value back.
+            // The extra vol factor is stored in channelVolumes too, so UpdateChannelVolumes keeps
+            // it.
             source.volume = (clipVol * level * vol);
 
-            channelVolumes[chNumber] = (clipVol * level);
+            channelVolumes[chNumber] = (clipVol * level * vol);
 
             source.pan = pan;
             
@@ -1558,8 +1564,8 @@ public class SoundManager : MonoBehaviour
             {
                 AudioSource source = soundChannels[i];
 
-                // A channel counts as finished when its clip is still set, it is not looping and
-                // it is not playing. That state lasts only until DisableUnusedChannels clears the
+                // A channel counts as finished when its clip is still set, it is not looping, it
+                // is not held by a pause and it is not playing. That state lasts only until DisableUnusedChannels clears the
                 // clip later in the same Update.
                 if (source.clip != null && source.enabled)
                 {
@@ -1569,7 +1575,7 @@ public class SoundManager : MonoBehaviour
 
                         if (soundClipDB != null && source.clip.name == soundClipDB.GetClip(name).name)
                         {
-                            if (!source.loop && !source.isPlaying)
+                            if (!source.loop && !source.isPlaying && !(pausedChannels != null && pausedChannels.Contains(source)))
                             {
                                 IdWithCallback idWithCb = null;
 
