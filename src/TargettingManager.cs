@@ -124,7 +124,7 @@ public class TargettingManager
     /// </summary>
     public void AddToTargetList(WarfareEntity warfareEntity, Transform bullsEye)
     {
-        if (!sceneTargets.Contains(warfareEntity))
+        if (!sceneTargets.Contains(warfareEntity) && !targetTransformLookUp.ContainsKey(warfareEntity))
         {
             sceneTargets.Add(warfareEntity);
             targetTransformLookUp.Add(warfareEntity, bullsEye);
@@ -216,7 +216,7 @@ public class TargettingManager
             float absHdivZ = Mathf.Abs(tgtLocalEuclidean.x / tgtLocalEuclidean.z);
             float absVdivZ = Mathf.Abs(tgtLocalEuclidean.y / tgtLocalEuclidean.z);
 
-            if (absHdivZ < horizontalLimitTangent && absVdivZ < verticalLimitTangent)
+            if (tgtLocalEuclidean.z > 0 && absHdivZ < horizontalLimitTangent && absVdivZ < verticalLimitTangent)
             {
                 found = true;
                 tgt = we;
