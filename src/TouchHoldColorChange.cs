@@ -14,7 +14,8 @@ public class TouchHoldColorChange : MonoBehaviour {
 	
 	// index of the Hold currently being tracked, 
 	// id of a particular finger in most devices
-	private int holdToTrack = -1;
+	private const int noHold = int.MinValue;
+	private int holdToTrack = noHold;
 	
 	// Hold time required for the action to be performed
 	private float holdTriggerTime = 1.0f;
@@ -31,9 +32,9 @@ public class TouchHoldColorChange : MonoBehaviour {
 	
 	void Update() {
 		
-		// A negative holdToTrack means no hold is tracked; a mouse hold uses index -1, so it
-		// starts but never passes this check.
-		if(holdToTrack > -1) {
+		// holdToTrack equal to noHold means no hold is tracked; a mouse hold uses index -1,
+		// which is tracked like any finger id.
+		if(holdToTrack != noHold) {
 			if(Time.time - holdStartTime > holdTriggerTime) {
 				if(!triggered) {
 					//action
@@ -54,7 +55,7 @@ public class TouchHoldColorChange : MonoBehaviour {
 	void OnStartHoldObject(int index, GameObject gObject) {
 		// track only if the event is generated for this
 		// object and if a valid index is not being tracked
-		if(gObject == this.gameObject && holdToTrack < 0) {
+		if(gObject == this.gameObject && holdToTrack == noHold) {
 			// Only the first finger on this object is tracked; other fingers are ignored until
 			// that one ends.
 			holdToTrack = index;
@@ -65,7 +66,7 @@ public class TouchHoldColorChange : MonoBehaviour {
 
 	void OnEndHold(int index) {
 		if(index == holdToTrack) {
-			holdToTrack = -1;
+			holdToTrack = noHold;
 		}
 	}
 	
