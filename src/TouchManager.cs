@@ -446,9 +446,13 @@ public class TouchManager : MonoBehaviour
                                 ControlEventManager.TriggerEndHold(touch.FingerIndex);
                             }
                         }
+                        else if (touch.HoldStarted && !touch.StartedInNGUISpace)
+                        {
+                            ControlEventManager.TriggerEndHold(touch.FingerIndex);
+                        }
                         if (touch.HasMoved && !touch.SwipeTriggered)
                         {
-                            if (touch.StartingObject)
+                            if (touch.StartingObject || touch.DragStarted)
                             {
                                 ControlEventManager.TriggerEndDrag(touch.FingerIndex);
                             }
