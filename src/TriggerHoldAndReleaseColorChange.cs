@@ -18,6 +18,10 @@ public class TriggerHoldAndReleaseColorChange : MonoBehaviour {
 	// id of a particular finger in most devices
 	private int holdToTrack = -1;
 	
+	// whether a hold is currently being tracked,
+	// since the mouse index -1 equals the idle value above
+	private bool isTracking = false;
+	
 	// Hold time required for the action to be performed
 	private float holdTriggerTime = 1.0f;
 	
@@ -47,20 +51,22 @@ public class TriggerHoldAndReleaseColorChange : MonoBehaviour {
 	void OnStartHoldObject(int index, GameObject gObject) {
 		// track only if the event is generated for this
 		// object and if a valid index is not being tracked
-		if(gObject == this.gameObject && holdToTrack < 0) {
+		if(gObject == this.gameObject && !isTracking) {
 			holdToTrack = index;
+			isTracking = true;
 			holdStartTime = Time.time;
 			triggered = false;
 		}
 	}
 
 	void OnEndHold(int index) {
-		if(index == holdToTrack) {
+		if(isTracking && index == holdToTrack) {
 			// A release before the threshold just ends tracking without changing the colour.
 			if(triggered) {
 				OnTriggerHoldAction();
 			}
 			holdToTrack = -1;
+			isTracking = false;
 			// Both fields are reset so the next hold starts from a clean state.
 			triggered = false;
 		}
