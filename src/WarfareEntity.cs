@@ -170,6 +170,9 @@ public abstract class WarfareEntity : MonoBehaviour
 		gatlingAttackers.Clear();
 		ionAttackers.Clear();
 		laserAttackers.Clear();
+		cumulativeGatlingDamage = 0f;
+		cumulativeIonDamage = 0f;
+		cumulativeLaserDamage = 0f;
 		killingAttacker = null;
 		killingAttackers = null;
 		WarfareEventManager.OnGameEntityCollision -= OnGameEntityCollision;
@@ -551,6 +554,10 @@ public abstract class WarfareEntity : MonoBehaviour
 	private void RemoveAttacker(Dictionary<WarfareEntity, float> attackers, WarfareEntity attacker, float damage)
 	{
 		DebugWrapper.Assert(attackers.ContainsKey(attacker), "Attacker does not exist in the list.");
+		if (!attackers.ContainsKey(attacker))
+		{
+			return;
+		}
 		
 		attackers[attacker] -= damage;
 		
