@@ -24,7 +24,7 @@ public class WorldOfPain : Boss
         regeneratesShield = true;
         // Shield regeneration adds 10 per level, so level 1 already gives base + 10.
         shieldRegenerationRate = vitals.shieldRegenerationRateBase + (level * 10);
-        shieldRegenerationDelay = vitals.hitpointRegenerationDelayBase;
+        shieldRegenerationDelay = vitals.shieldRegenerationDelayBase;
 
         bossLevel = level;
 
