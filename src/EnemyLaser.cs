@@ -211,6 +211,7 @@ public class EnemyLaser : EnemyCDWBase
     /// </summary>
     protected override void StopEngagement()
     {
+        cDWState = ContinousDamageWeaponStates.INACTIVE;
         if (damagingTarget)
         {
             WarfareEventManager.TriggerGameEntityEndContinuousDamage(targetWarfareEntity, parentWarfareEntity, Warfare.WeaponType.Laser, laserDamage, laserDamageRate);
@@ -473,8 +474,9 @@ public class EnemyLaser : EnemyCDWBase
         laserRay = null;
         if (barrelMouth != null)
         {
-            foreach (Transform t in barrelMouth)
+            for (int i = barrelMouth.childCount - 1; i >= 0; i--)
             {
+                Transform t = barrelMouth.GetChild(i);
                 if (t.GetComponent<PoolableObject>() != null)
                 {
                     t.parent = null;
