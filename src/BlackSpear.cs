@@ -26,7 +26,7 @@ public class BlackSpear : Boss
         maxShield = 0f;
         regeneratesShield = false;
         shieldRegenerationRate = vitals.shieldRegenerationRateBase;
-        shieldRegenerationDelay = vitals.hitpointRegenerationDelayBase;
+        shieldRegenerationDelay = vitals.shieldRegenerationDelayBase;
 
         bossLevel = level;
 

@@ -24,8 +24,7 @@ public class Bulwark : Boss
         maxShield = vitals.maxShieldBase + ((level - 1) * 350);
         regeneratesShield = true;
         shieldRegenerationRate = vitals.shieldRegenerationRateBase * level;
-        // The shield delay is taken from the hitpoint delay base.
-        shieldRegenerationDelay = vitals.hitpointRegenerationDelayBase;
+        shieldRegenerationDelay = vitals.shieldRegenerationDelayBase;
 
         bossLevel = level;
 

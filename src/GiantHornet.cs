@@ -25,7 +25,7 @@ public class GiantHornet : Boss
         maxShield = 0f;
         regeneratesShield = true;
         shieldRegenerationRate = vitals.shieldRegenerationRateBase * level;
-        shieldRegenerationDelay = vitals.hitpointRegenerationDelayBase;
+        shieldRegenerationDelay = vitals.shieldRegenerationDelayBase;
 
         bossLevel = level;
 

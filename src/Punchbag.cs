@@ -24,7 +24,7 @@ public class Punchbag : Boss
         maxShield = 0f;
         regeneratesShield = false;
         shieldRegenerationRate = vitals.shieldRegenerationRateBase * level;
-        shieldRegenerationDelay = vitals.hitpointRegenerationDelayBase;
+        shieldRegenerationDelay = vitals.shieldRegenerationDelayBase;
 
         bossLevel = level;
 
