@@ -120,7 +120,7 @@ public class DynamicSettingHandler : MonoBehaviour
 
                     // parameters[0] is the preset name and parameters[1] is the duration in
                     // seconds, read as a float.
-                    if (parameters != null && parameters.Length > 1 && float.TryParse(parameters[1], out targetTime))
+                    if (parameters != null && parameters.Length > 1 && float.TryParse(parameters[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out targetTime))
                     {
                         this.HandleRenderSettingsChange(parameters[0], targetTime);
                     }
