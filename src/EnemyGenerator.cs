@@ -180,7 +180,7 @@ public class EnemyGenerator : MonoBehaviour
 				GameObject teleportOut = WeaponFxManager.Instance.GetNextFreeOf(enemyEscapeFx);
 				Transform tr = RoadMaster.Instance.MovingAnchorTransform;
 				teleportOut.transform.parent = tr;		
-				teleportOut.transform.position = tr.InverseTransformDirection(toteleport.meshTransform.position);
+				teleportOut.transform.position = toteleport.meshTransform.position;
 				if(SoundSystem.Instance!= null && SoundSystem.Instance.SoundManager != null)
 				{
 					SoundSystem.Instance.SoundManager.PlaySound("Enemy_TeleportIn", 1.0f);
