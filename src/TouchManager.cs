@@ -469,6 +469,11 @@ public class TouchManager : MonoBehaviour
 
                     // remove canceled touches
                     case TouchPhase.Canceled:
+                        // a cancelled touch ends its hold before being dropped, as in SFTouchManager
+                        if (touch.HoldStarted && !touch.StartedInNGUISpace)
+                        {
+                            ControlEventManager.TriggerEndHold(touch.FingerIndex);
+                        }
                         // remove the processed touch data
                         touchRecord.Remove(touch);
 
