@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Weapons, enemies and bosses in a run (jobs R3, R4, R5).</summary>
+    /// <summary>Weapons, enemies and bosses in a run.</summary>
     public class CombatTests : GameTest
     {
         /// <summary>Scene 1's kept objects, a save whose tutorial is done, then the action scene, with the ship moved off the lane of pickups.</summary>

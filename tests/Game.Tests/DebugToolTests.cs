@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The developers' tools (job D1): the test-data tester, the DebugMode keys, the road-block scanner, the weapon-stat files.</summary>
+    /// <summary>The developers' tools: the test-data tester, the DebugMode keys, the road-block scanner, the weapon-stat files.</summary>
     public class DebugToolTests : GameTest
     {
         [Fact]

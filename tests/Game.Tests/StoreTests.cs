@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The black market: the menu's shop buying through the billing stand-in (job P1).</summary>
+    /// <summary>The black market: the menu's shop buying through the billing stand-in.</summary>
     public class StoreTests : GameTest
     {
         public StoreTests()
