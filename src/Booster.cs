@@ -232,13 +232,13 @@ public class Booster
 	}
 
 	/// <summary>
-	/// ReviveCount goes up only when the purchase succeeds and the offers shown (ReviveScreen.a) have
+	/// ReviveCount goes up only when the purchase succeeds and the offers shown (ReviveScreen.reviveOffersShown) have
 	/// used up the free revives (Score.R4); while they last the price stays that of count 0, nothing.
 	/// </summary>
 	public bool Revive()
 	{
 		bool success = PlayerProgressionKeeper.Instance.PurchaseWithR3(DetermineRevivePrice(), true);
-		if (success && ReviveScreen.a >= PlayerProgressionKeeper.Instance.Score.R4)
+		if (success && ReviveScreen.reviveOffersShown >= PlayerProgressionKeeper.Instance.Score.R4)
 		{
 			PlayerProgressionKeeper.Instance.ReviveCount++;
 		}

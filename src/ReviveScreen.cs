@@ -45,7 +45,7 @@ public class ReviveScreen : MonoBehaviour {
 	/// Counts revive offers shown this run; Activate increments it, and while it stays at or below
 	/// Score.R4 the revive is free. Cancelling or timing out resets it to 0.
 	/// </summary>
-	static public int a = 0;
+	static public int reviveOffersShown = 0;
 
 	static public int isgameing = 0;
 	static public bool _isGameing = false;
@@ -57,7 +57,7 @@ public class ReviveScreen : MonoBehaviour {
 
 
 		isgameing = 1;
-		a = 0;
+		reviveOffersShown = 0;
 
 		
 	}
@@ -145,7 +145,7 @@ public class ReviveScreen : MonoBehaviour {
                     Deactivate();
 
                     isInterrupted = true;
-                    a = 0;
+                    reviveOffersShown = 0;
 
                     isgameing = 0;
 
@@ -259,11 +259,11 @@ public class ReviveScreen : MonoBehaviour {
 
 		isActive = true;
 
-		a = a + 1;
+		reviveOffersShown = reviveOffersShown + 1;
 
 		int nCost = Booster.Instance.DetermineRevivePrice();
 		// e.g. R4 = 2 makes the first two offers free and the third shows the normal price.
-		if (a <= PlayerProgressionKeeper.Instance.Score.R4)
+		if (reviveOffersShown <= PlayerProgressionKeeper.Instance.Score.R4)
 		{
 			nCost = 0;
             reviveLabel.text = UIUtility.NguiLocalize("revive_screen_button_revive_free");
@@ -325,7 +325,7 @@ public class ReviveScreen : MonoBehaviour {
 				Deactivate();
 				GameManager.TriggerPlayerRevived(false);
 
-				a = 0;
+				reviveOffersShown = 0;
 			}
 
 			// Reset after every tick so the next tick is one real second from now.

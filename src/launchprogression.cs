@@ -32,7 +32,7 @@ public class LaunchProgression : MonoBehaviour {
             sequences[i] = launchSequenceParent.GetChild(i).gameObject;
         }
         ReviveScreen.isgameing = 0;
-        ReviveScreen.a = 0;
+        ReviveScreen.reviveOffersShown = 0;
           
     }
 

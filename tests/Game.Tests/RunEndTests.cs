@@ -80,11 +80,11 @@ namespace Game.Tests
             PlayerProgressionKeeper keeper = PlayerProgressionKeeper.Instance;
             keeper.OnLevelStarted();
             Booster booster = Booster.Instance;
-            // The first offer a run (ReviveScreen.a) is the free one of Score.R4; then the price follows ReviveCount.
-            ReviveScreen.a = 1;
+            // The first offer a run (ReviveScreen.reviveOffersShown) is the free one of Score.R4; then the price follows ReviveCount.
+            ReviveScreen.reviveOffersShown = 1;
             Assert.Equal(0, booster.DetermineRevivePrice());
             Assert.True(booster.Revive());
-            ReviveScreen.a = 2;
+            ReviveScreen.reviveOffersShown = 2;
             keeper.Milestone = 3;
             Assert.Equal(30, booster.DetermineRevivePrice());
             Assert.True(booster.Revive());
