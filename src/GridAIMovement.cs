@@ -507,12 +507,10 @@ public class GridAIMovement {
                 matrix = Movement.stayIntentMatrix;
                 break;
             case Movement.Intent.FollowY0Z3:
-                // The case name says Z3, and the offset used is +3.
                 target = new VectorInt3(playerCell.x, playerCell.y, Mathf.Min(playerCell.z + 3, zActive - 1));
                 matrix = Movement.stayIntentMatrix;
                 break;
             case Movement.Intent.FollowY0Z4:
-                // The case name says Z4, and the offset used is +4.
                 target = new VectorInt3(playerCell.x, playerCell.y, Mathf.Min(playerCell.z + 4, zActive - 1));
                 matrix = Movement.stayIntentMatrix;
                 break;
