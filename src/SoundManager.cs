@@ -1565,8 +1565,8 @@ public class SoundManager : MonoBehaviour
                 AudioSource source = soundChannels[i];
 
                 // A channel counts as finished when its clip is still set, it is not looping, it
-                // is not held by a pause and it is not playing. That state lasts only until DisableUnusedChannels clears the
-                // clip later in the same Update.
+                // is not held by a pause and it is not playing. That state lasts only until
+                // DisableUnusedChannels clears the clip later in the same Update.
                 if (source.clip != null && source.enabled)
                 {
                     for (int j = soundListToBeTracked.Count - 1; j > -1; j--)
