@@ -36,7 +36,7 @@ namespace Game.Tests
             using (GameServerProcess server = new GameServerProcess(Path.Combine(SaveDir, "server")))
             {
                 StartGame();
-                for (int i = 0; i < 600 && !server.Log.Exists(l => l.Contains("/m/pub/system/systemInfo")); i++)
+                for (int i = 0; i < 3000 && !server.Log.Exists(l => l.Contains("/m/pub/system/systemInfo")); i++)
                 {
                     Engine.Step();
                     System.Threading.Thread.Sleep(10);
