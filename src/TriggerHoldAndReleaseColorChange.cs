@@ -15,12 +15,10 @@ public class TriggerHoldAndReleaseColorChange : MonoBehaviour {
 	private bool triggered = false;
 	
 	// index of the Hold currently being tracked,
-	// id of a particular finger in most devices
-	private int holdToTrack = -1;
-	
-	// whether a hold is currently being tracked,
-	// since the mouse index -1 equals the idle value above
-	private bool isTracking = false;
+	// id of a particular finger in most devices;
+	// noHold when none is, since the mouse index is -1
+	private const int noHold = int.MinValue;
+	private int holdToTrack = noHold;
 	
 	// Hold time required for the action to be performed
 	private float holdTriggerTime = 1.0f;
@@ -51,22 +49,20 @@ public class TriggerHoldAndReleaseColorChange : MonoBehaviour {
 	void OnStartHoldObject(int index, GameObject gObject) {
 		// track only if the event is generated for this
 		// object and if a valid index is not being tracked
-		if(gObject == this.gameObject && !isTracking) {
+		if(gObject == this.gameObject && holdToTrack == noHold) {
 			holdToTrack = index;
-			isTracking = true;
 			holdStartTime = Time.time;
 			triggered = false;
 		}
 	}
 
 	void OnEndHold(int index) {
-		if(isTracking && index == holdToTrack) {
+		if(index == holdToTrack) {
 			// A release before the threshold just ends tracking without changing the colour.
 			if(triggered) {
 				OnTriggerHoldAction();
 			}
-			holdToTrack = -1;
-			isTracking = false;
+			holdToTrack = noHold;
 			// Both fields are reset so the next hold starts from a clean state.
 			triggered = false;
 		}
