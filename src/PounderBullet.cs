@@ -26,7 +26,6 @@ public class PounderBullet : PoolableObject {
 	private GameObject hitGObject;
 	private bool hitOnObject;
 	private float baseBulletDamage;
-	private bool baseDamageStored;
 
 	public bool Potent {
 		get {
@@ -35,6 +34,10 @@ public class PounderBullet : PoolableObject {
 		set {
 			potent = value;
 		}	
+	}
+
+	void Awake(){
+		baseBulletDamage = bulletDamage;
 	}
 
 	public override void Initialize(){
@@ -61,11 +64,7 @@ public class PounderBullet : PoolableObject {
 		// The mask is inverted, so the ray hits every layer except the collect, resource and
 		// player layers named above.
 		layerMask = ~raw;
-		// Damage is the base damage from the first initialization plus the current enhancement.
-		if (!baseDamageStored) {
-			baseBulletDamage = bulletDamage;
-			baseDamageStored = true;
-		}
+		// Damage is the base damage kept on Awake plus the current enhancement, as GatlingGun does.
 		bulletDamage = baseBulletDamage + PlayerProgressionKeeper.Instance.Progression.PounderDamage.Enhancement;
 		// With PounderDamage level 0 the limit is 0, so the shell collects nothing.
 		resourceCollectionLimit = PlayerProgressionKeeper.Instance.Progression.PounderDamage.Level * resourceCollectionPerLevel;
