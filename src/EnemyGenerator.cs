@@ -359,7 +359,7 @@ public class EnemyGenerator : MonoBehaviour
 			if (param.creationTimeOffset > 0)
 			{
 				enemyQueue.Enqueue(param);
-				TimerUtility.Instance.RegisterTimer(param.creationTimeOffset, CountdownScope.Level, delegate(string s) { if (stepQueue.Count > 0) { stepQueue.Dequeue(); CreateEnemy(param); } });
+				TimerUtility.Instance.RegisterTimer(param.creationTimeOffset, CountdownScope.Level, delegate(string s) { LateGeneration(stepQueue, param); });
 			}
 			else
 			{
@@ -368,11 +368,11 @@ public class EnemyGenerator : MonoBehaviour
 		}
 	}
 	
-	private void LateGeneration(string s)
+	private void LateGeneration(Queue<EnemyParameters> stepQueue, EnemyParameters ep)
 	{
-		if (enemyQueue.Count > 0)
+		if (stepQueue.Count > 0)
 		{
-			EnemyParameters ep = enemyQueue.Dequeue();
+			stepQueue.Dequeue();
 			CreateEnemy(ep);
 		}
 	}
