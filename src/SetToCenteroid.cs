@@ -29,9 +29,7 @@ public class SetToCenteroid : MonoBehaviour
 
 	void Update () 
     {
-        // avgCount counts only non-null elements; the sum is divided by the total weight of those
-        // elements.
-        int avgCount = 0;
+        // The sum is divided by the total weight of the non-null elements.
         float totalWeight = 0.0f;
         Vector3 temp = Vector3.zero;
         float weight = 0.0f;
@@ -72,7 +70,6 @@ public class SetToCenteroid : MonoBehaviour
                     }
                     temp += we.transform.position * weight * weightMultiplier * we.weight;
                     totalWeight += weight * weightMultiplier * we.weight;
-                    avgCount += 1;
                 }
             }
             if (totalWeight != 0.0f)
