@@ -73,14 +73,7 @@ public class EnemyLaser : EnemyCDWBase
 
             //if we are in a loading page, there will probably be laser enemies in the background making their laser sound
             //not sure the bug still exists after fixing the laser stopping
-            if (laserLoopSoundId != string.Empty)
-            {
-                if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null)
-                {
-                    SoundSystem.Instance.SoundManager.StopLoopingPosition(laserLoopSoundId);
-                }
-                laserLoopSoundId = string.Empty;
-            }
+            StopLaserLoopSound();
     }
     // The collider is actually located two transform levels down so check for a hit
     // by locking at the angle between the llaser mouth and the target
@@ -409,6 +402,17 @@ public class EnemyLaser : EnemyCDWBase
             laserRay.transform.localScale = new Vector3(3.0f, 3.0f, size);
         }
     }
+    private void StopLaserLoopSound()
+    {
+        if (laserLoopSoundId != string.Empty)
+        {
+            if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null)
+            {
+                SoundSystem.Instance.SoundManager.StopLoopingPosition(laserLoopSoundId);
+            }
+            laserLoopSoundId = string.Empty;
+        }
+    }
     private void FireAnimation(bool online)
     {        
         if (online)
@@ -432,14 +436,7 @@ public class EnemyLaser : EnemyCDWBase
         }
         else
         {
-            if (laserLoopSoundId != string.Empty)
-            {
-                if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null)
-                {
-                    SoundSystem.Instance.SoundManager.StopLoopingPosition(laserLoopSoundId);
-                }
-                laserLoopSoundId = string.Empty;
-            }
+            StopLaserLoopSound();
             if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null)
             {
                 SoundSystem.Instance.SoundManager.PlayPositionalSound("Enemy_Laser_Stop", this.transform.position);
@@ -457,14 +454,7 @@ public class EnemyLaser : EnemyCDWBase
             WarfareEventManager.TriggerGameEntityEndContinuousDamage(targetWarfareEntity, parentWarfareEntity, Warfare.WeaponType.Laser, laserDamage, laserDamageRate);
             damagingTarget = false;
         }
-        if (laserLoopSoundId != string.Empty)
-        {
-            if (SoundSystem.Instance != null && SoundSystem.Instance.SoundManager != null)
-            {
-                SoundSystem.Instance.SoundManager.StopLoopingPosition(laserLoopSoundId);
-            }
-            laserLoopSoundId = string.Empty;
-        }
+        StopLaserLoopSound();
         // The beam object was created by this turret, so it is destroyed here rather than returned
         // to a pool.
         if (laserRay != null)
