@@ -2,7 +2,8 @@
 // and prefabs (sector pooler with LevelData, FX pooler, a level-creation profile), the moving anchor that
 // carries the tractor, the ship and the camera, Engineer with TreasureMaster laying the road, the controls,
 // time scale and render settings, and the HUD root (SceneLoader.actionUI). Art is blank; sizes follow the
-// road's 25-unit lanes and 200-unit blocks. The partial Build* methods called at the end add the rest, each in its own file.
+// road's 25-unit lanes and 200-unit blocks. The partial Build* methods called at the end add the rest,
+// each in its own file.
 using System;
 using System.Reflection;
 using UnityEngine;
