@@ -66,9 +66,8 @@ public class Fatbird : Enemy
                 break;
 
             case Warfare.Tier.Tier3:
-                // The per-level factor here is 0.5, so with base 50 level 1 gives 72.5, which the
-                // cap of 65 replaces.
-                maxHitpoint = Mathf.Min (tierThreeVitals.maxHitpointBase * 0.95f + tierThreeVitals.maxHitpointBase * 0.5f * level,
+                // As tier 2: base times 0.95 plus 0.05 per level, capped at 1.3 times base.
+                maxHitpoint = Mathf.Min (tierThreeVitals.maxHitpointBase * 0.95f + tierThreeVitals.maxHitpointBase * 0.05f * level,
                     tierThreeVitals.maxHitpointBase * 1.3f);
                 regeneratesHitpoint = false;
                 hitpointRegenerationRate = tierThreeVitals.hitpointRegenerationRateBase;
