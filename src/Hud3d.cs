@@ -95,6 +95,12 @@ public class Hud3d : BaseHUD
 		UIManager.OnShieldFull += OnShieldFull;
 		UIManager.OnShieldDepleted += OnShieldDepleted;
 		UIManager.OnShieldPartial += OnShieldPartial;
+		UIManager.OnHitpointFull += OnHitpointFull;
+		UIManager.OnHitpointDepleted += OnHitpointDepleted;
+		UIManager.OnHitpointPartial += OnHitpointPartial;
+		UIManager.OnGatlingInactive += OnGatlingInactive;
+		UIManager.OnGatlingOverheated += OnGatlingOverheated;
+		UIManager.OnGatlingBeingUsed += OnGatlingBeingUsed;
 		WarfareEventManager.OnPlayerDying += OnPlayerDying;
 
 	}
@@ -104,6 +110,12 @@ public class Hud3d : BaseHUD
 		UIManager.OnShieldFull -= OnShieldFull;
 		UIManager.OnShieldDepleted -= OnShieldDepleted;
 		UIManager.OnShieldPartial -= OnShieldPartial;
+		UIManager.OnHitpointFull -= OnHitpointFull;
+		UIManager.OnHitpointDepleted -= OnHitpointDepleted;
+		UIManager.OnHitpointPartial -= OnHitpointPartial;
+		UIManager.OnGatlingInactive -= OnGatlingInactive;
+		UIManager.OnGatlingOverheated -= OnGatlingOverheated;
+		UIManager.OnGatlingBeingUsed -= OnGatlingBeingUsed;
 		WarfareEventManager.OnPlayerDying -= OnPlayerDying;
 	}
 }
