@@ -51,7 +51,9 @@ public class EnemyPWBase : EnemyWeaponBase {
                 {
                     if (isSmartGun)
                     {
-                        SmartGunAlign();
+                        // The lead rotation is a world one, turned into the sensor's parent
+                        // space as sensor.localRotation is.
+                        AlignTarget(Quaternion.Inverse(sensor.parent.rotation) * SmartGunAlign());
                     }
                     else if (!straightFire)
                         AlignTarget(sensor.localRotation);
@@ -215,7 +217,6 @@ public class EnemyPWBase : EnemyWeaponBase {
         float time = targetDistance / bulletSpeed;
         float suburbanLandscape = time / Time.deltaTime;
         Vector3 ballisticTrajectoryVector = suburbanLandscape * -targetDeltaMovement + targetTransform.position;
-        // The computed rotation is returned but not applied to the turret.
         Quaternion result = Quaternion.LookRotation(ballisticTrajectoryVector - turretPivot.transform.position, turretPivot.transform.up);
         return result;
     }
