@@ -395,10 +395,9 @@ public class LanveRenLevelUtility
                 
                 blockParent.transform.parent = sectorRoot.transform;
                 blockParent.name = "Block" + blockCount;
-                // Blocks are spaced 200 units apart along z, and the sector position is added
-                // again on top of the root's own position, so block 2 ends up at z plus 400
-                // relative to the root.
-                blockParent.transform.localPosition = new Vector3(position.x, position.y, position.z + blockCount * 200);
+                // Blocks are spaced 200 units apart along z from the root, so block 2 ends up at z
+                // plus 400 relative to the root.
+                blockParent.transform.localPosition = new Vector3(0, 0, blockCount * 200);
                 // Sector previews are always built without collectibles.
                 RoadBlockType(block, blockParent.transform, true);
                 blockCount++;
