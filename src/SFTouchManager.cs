@@ -30,8 +30,9 @@ public class SFTouchManager : MonoBehaviour
         GameManager.OnLevelStarted += OnLevelStarted;
         GameManager.OnLevelFinished += OnLevelFinished;
         // Pixels per centimetre from dots per inch. At 326 dpi that is about 128 px/cm, so the 0.8
-        // cm swipe is about 103 px. Screen.dpi is 0 when unknown, which makes both thresholds 0.
-        pixelPerCm = Screen.dpi / 2.54f;
+        // cm swipe is about 103 px. Screen.dpi is 0 when unknown; then the scale is the one that
+        // keeps the swipe at its 100 px default.
+        pixelPerCm = Screen.dpi > 0f ? Screen.dpi / 2.54f : minSwipeDistance / swipeDistanceInCm;
         minSwipeDistance = swipeDistanceInCm * pixelPerCm;
         moveThreshold = moveThresholdInCm * pixelPerCm;
     }
