@@ -438,10 +438,8 @@ public class ShopMenu : MonoBehaviour
     // Generally used to refresh IAP items after products are received and purchase failed etc.
     private void RefreshIAPItems()
     {
-        // The two gift types are drawn into the mini shard pack widgets, which the mini pack
-        // refresh below then overwrites.
-        RefreshItemStatus(IAPType.reclaim_gift1, miniShardPackButtonSet, miniShardPackPrice, miniShardPackButton);
-        RefreshItemStatus(IAPType.reclaim_gift2, miniShardPackButtonSet, miniShardPackPrice, miniShardPackButton);
+        RefreshItemStatus(IAPType.reclaim_gift1, Gift1ButtonSet, Gift1Price, Gift1kButton);
+        RefreshItemStatus(IAPType.reclaim_gift2, Gift2ButtonSet, Gift2Price, Gift2Button);
         RefreshItemStatus(IAPType.reclaim_01_core_multiplier, coreMultiplierButtonSet, coreMultiplierPrice, coreMultiplierButton);
         RefreshItemStatus(IAPType.reclaim_01_shard_mini_pack, miniShardPackButtonSet, miniShardPackPrice, miniShardPackButton);
         RefreshItemStatus(IAPType.reclaim_01_shard_small_pack, smallShardPackButtonSet, smallShardPackPrice, smallShardPackButton);
@@ -449,14 +447,16 @@ public class ShopMenu : MonoBehaviour
         RefreshItemStatus(IAPType.reclaim_01_shard_large_pack, largeShardPackButtonSet, largeShardPackPrice, largeShardPackButton);
         RefreshItemStatus(IAPType.reclaim_01_shard_super_pack, superShardPackButtonSet, superShardPackPrice, superShardPackButton);
         RefreshItemStatus(IAPType.reclaim_01_shard_maxi_pack, maxiShardPackButtonSet, maxiShardPackPrice, maxiShardPackButton);
+        RefreshItemStatus(IAPType.reclaim_01_headstart_pack, headstartPackButtonSet, headstartPackPrice, headstartPackButton);
         RefreshItemStatus(IAPType.reclaim_01_score_x_pack, scoreXPackButtonSet, scoreXPackPrice, scoreXPackButton);
     }
 
     // Update Item status based on provided IAPItem objects received back from server after purchase attempt
     private void UpdateItemStatus(IAPItem item)
     {
-        // Covers every type RefreshIAPItems handles except the two gifts; those and any other type
-        // leave the rows as they are, so their delivery that follows still runs.
+        // Covers every type RefreshIAPItems handles except the two gifts and the headstart pack;
+        // those and any other type leave the rows as they are, so their delivery that follows still
+        // runs.
         switch (item.Type)
         {
             case IAPType.reclaim_01_core_multiplier:

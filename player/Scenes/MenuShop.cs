@@ -73,10 +73,6 @@ namespace Player
                 pad.btns[i] = Button(set, name + "Buy", "blackmarket_menu_buy", Call(shop, shopRows[i][1]));
                 Set(shop, f == "Gift1" ? "Gift1kButton" : f + "Button", pad.btns[i]);
             }
-            // Rows RefreshIAPItems leaves alone show their price as the inspector held it.
-            shop.Gift1Price.text = Store.Instance.Item(IAPType.reclaim_gift1).Price;
-            shop.Gift2Price.text = Store.Instance.Item(IAPType.reclaim_gift2).Price;
-            shop.headstartPackPrice.text = Store.Instance.Item(IAPType.reclaim_01_headstart_pack).Price;
         }
     }
 }
