@@ -43,6 +43,46 @@ namespace Game.Tests
             Assert.InRange(overheated - start, 4.1f, 41 * (0.1f + 2 * Time.Step));
             Engine.Run(4f);
             Assert.InRange(inactive - overheated, 2.9f, 3.3f);
+            // The ship's 3D gatling bar: 1 when cold.
+            Assert.Equal(1f, Find<Hud3d>().gatling.material.mainTextureOffset.y);
+        }
+
+        [Fact]
+        public void ShipsHullBarDropsWithTheHull()
+        {
+            Gunship ship = StartRun();
+            Hud3d hud = Find<Hud3d>();
+            hud.hullTweak = 0.5f;
+            WarfareEventManager.TriggerGameEntityCollision(ship, ship.MaxHitpoint / 2f, Vector3.zero, Vector3.zero);
+            Engine.Run(0.1f);
+            float hull = MathUtility.Percentage01(ship.Hitpoint, ship.MaxHitpoint);
+            Assert.True(hull < 1f);
+            Assert.Equal((1f - hull) * 0.5f, hud.hull.material.mainTextureOffset.y, 3);
+        }
+
+        [Fact]
+        public void TierThreeEnemiesAtLevelOneHaveTheirBaseHull()
+        {
+            StartRun();
+            foreach (Warfare.EnemyType type in new[] { Warfare.EnemyType.Fatbird, Warfare.EnemyType.Wingbot })
+                LevelCreationEventManager.TriggerCreateEnemy(type, Warfare.Tier.Tier3, Warfare.WeaponLayout.Gatling,
+                    Warfare.Tier.Tier1, false, new VectorInt3(0, 0, 1), "CannonFodder");
+            // Base times 0.95 plus 0.05 a level.
+            Assert.Equal(Player.EnemyData.Fatbird[2].maxHitpointBase, Find<Fatbird>().MaxHitpoint, 3);
+            Assert.Equal(Player.EnemyData.Wingbot[2].maxHitpointBase, Find<Wingbot>().MaxHitpoint, 3);
+        }
+
+        [Fact]
+        public void SmartPounderAimsAtWhereItsTargetWillBe()
+        {
+            StartRun();
+            LevelCreationEventManager.TriggerCreateEnemy(Warfare.EnemyType.Fatbird, Warfare.Tier.Tier1, Warfare.WeaponLayout.Pounder,
+                Warfare.Tier.Tier1, false, new VectorInt3(0, 0, 3), "Bomber");
+            EnemyPounder pounder = Find<EnemyPounder>();
+            pounder.isSmartGun = true;
+            Engine.Run(2f);
+            // The ship sits a little below the pounder's line: the barrel pitches down to where the ship will be.
+            Assert.True(Quaternion.Angle(Quaternion.identity, pounder.turretBarrel.transform.localRotation) > 1f);
         }
 
         [Fact]

@@ -39,6 +39,7 @@ namespace Game.Tests
             OpenShop();
             Assert.Equal("2元", GameObject.Find("MiniShardPackPrice").GetComponent<UILabel>().text);
             Assert.Equal("1元", GameObject.Find("Gift1Price").GetComponent<UILabel>().text);
+            Assert.Equal("5元", GameObject.Find("HeadstartPackPrice").GetComponent<UILabel>().text);
             int shards = Shards;
 
             Click("MiniShardPackBuy");
